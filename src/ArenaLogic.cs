@@ -102,7 +102,7 @@ public class ArenaLogic : MonoBehaviour
 		else
 		{
 			Debug.Log("CS_PVE_SEARCH_USER_REQUEST");
-			cNet.SendPacket((short)ePROTOCOL.CS_PVE_SEARCH_USER_REQUEST, true);
+			cNet.SendPacket((short)PacketProtocol.CS_PVE_SEARCH_USER_REQUEST, true);
 
 			this.pvpWaitingAni.SetActive(false);
 		}
@@ -251,7 +251,7 @@ public class ArenaLogic : MonoBehaviour
        	info = new sCS_PVE_CHOICE_USER_REQUEST();
 		info.UserIndex = this.btnEnemyIdxList[btnIdx];
 		this.cUserData.enemyPvPUserIdx = this.btnEnemyIdxList[btnIdx];
-		cNet.SendPacket<sCS_PVE_CHOICE_USER_REQUEST>(info, (short)ePROTOCOL.CS_PVE_CHOICE_USER_REQUEST, true);
+		cNet.SendPacket<sCS_PVE_CHOICE_USER_REQUEST>(info, (short)PacketProtocol.CS_PVE_CHOICE_USER_REQUEST, true);
 	}
 
 	private void TutoGOOOOOOOStage()
@@ -289,7 +289,7 @@ public class ArenaLogic : MonoBehaviour
 
 		if(this.pvpWaitingAni.activeSelf == true)
 		{
-			this.cNet.SendPacket ((short)ePROTOCOL.CS_PVP_STOP_REQUEST, false);
+			this.cNet.SendPacket ((short)PacketProtocol.CS_NOTICE_PVP_WAIT_CANCEL, false);
 
 			this.pvpWaitingAni.SetActive(false);
 			this.cUserData.pvpWaiting = false;
@@ -300,7 +300,7 @@ public class ArenaLogic : MonoBehaviour
 			//eff btn
 			this.cGameData.effInfo.ButtonEffPlay();
 
-			this.cNet.SendPacket ((short)ePROTOCOL.CS_PVP_SEARCH_USER_REQUEST, false);
+			this.cNet.SendPacket ((short)PacketProtocol.CS_PVP_MATCHING_REQUEST, false);
 			
 			this.pvpWaitingAni.SetActive(true);
 			this.cUserData.pvpWaiting = true;

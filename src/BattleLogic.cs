@@ -816,11 +816,11 @@ public class BattleLogic : MonoBehaviour {
             sCS_ARENA_PVP_SURRENDER_REQUEST req = new sCS_ARENA_PVP_SURRENDER_REQUEST();
             req.PVPGameIndex = pvpGameIdx;
             req.MyUserIndex = userData.userIdx;
-            cNet.SendPacket(req, (short)eNetPacketID.CS_ARENA_PVP_SURRENDER_REQUEST);
+            cNet.SendPacket(req, (short)PacketProtocol.CS_ARENA_PVP_SURRENDER_REQUEST);
         }
         else if (normalMode && !pvpMode)
         {
-            cNet.SendPacket((short)eNetPacketID.CS_ARENA_PVE_SURRENDER_REQUEST);
+            cNet.SendPacket((short)PacketProtocol.CS_ARENA_PVE_SURRENDER_REQUEST);
         }
         else
         {
@@ -862,7 +862,7 @@ public class BattleLogic : MonoBehaviour {
     {
         ResetPvPWaiting();
 
-        if ((eGameError)msg.RetCode != eGameError.NONE)
+        if ((eGameError)msg.RetCode != eGameError.ERR_NO_ERROR)
         {
             Debug.Log("NET_CS_ARENA_PVE_END_RESULT Error!! : " + msg.RetCode);
         }
@@ -872,7 +872,7 @@ public class BattleLogic : MonoBehaviour {
     {
         ResetPvPWaiting();
 
-        if ((eGameError)msg.RetCode != eGameError.NONE)
+        if ((eGameError)msg.RetCode != eGameError.ERR_NO_ERROR)
         {
             Debug.Log("NET_CS_ARENA_PVE_END_RESULT Error!! : " + msg.RetCode);
         }
@@ -1132,7 +1132,7 @@ public class BattleLogic : MonoBehaviour {
     {
         ResetPvPWaiting();
 
-        if ((eGameError)msg.RetCode != eGameError.NONE)
+        if ((eGameError)msg.RetCode != eGameError.ERR_NO_ERROR)
         {
             Debug.Log("NET_CS_ARENA_PVE_END_RESULT Error!! : " + msg.RetCode);
         }
@@ -1152,7 +1152,7 @@ public class BattleLogic : MonoBehaviour {
         nextStageBtn.gameObject.SetActive(true);
         gameoverText.text = cLocalDesc.GetUIMsg(eUIMsg.BATTLE_GAME_WIN_MSG);
 
-        if ((eGameError)msg.RetCode != eGameError.NONE)
+        if ((eGameError)msg.RetCode != eGameError.ERR_NO_ERROR)
         {
             if ((eGameError)msg.RetCode == eGameError.ERR_SCENARIO_ALREADY_COMPLETED)
             {// 이미 완료된 시나리오
@@ -1652,7 +1652,7 @@ public class BattleLogic : MonoBehaviour {
                         arenaMsg.UserIndex = userData.userIdx;
                         arenaMsg.RivalIndex = userData.enemyPvPUserIdx;
                         arenaMsg.IsVictory = bWin;
-                        cNet.SendPacket(arenaMsg, (short)eNetPacketID.CS_ARENA_PVE_END_REQUEST);
+                        cNet.SendPacket(arenaMsg, (short)PacketProtocol.CS_ARENA_PVE_END_REQUEST);
                     }
                     else if (userData.pvpInPvEing)
                     {
@@ -1661,7 +1661,7 @@ public class BattleLogic : MonoBehaviour {
                         req.PVPGameIndex = 0;
                         req.UserIndex = userData.userIdx;
                         req.Turns = roundCnt;
-                        cNet.SendPacket(req, (short)eNetPacketID.CS_PVP_TURN_READY_REQUEST, false);
+                        cNet.SendPacket(req, (short)PacketProtocol.CS_PVP_TURN_READY_REQUEST, false);
 
                         sCS_NOTICE_PVP_END notice = new sCS_NOTICE_PVP_END();
                         notice.PVPGameIndex = 0;
@@ -1676,7 +1676,7 @@ public class BattleLogic : MonoBehaviour {
                             notice.PVPWinnerUserIndex = 0;
                         }
                         Debug.Log("cNet.SendPacket<sCS_NOTICE_PVP_END>" + notice.PVPWinnerUserIndex);
-                        cNet.SendPacket(notice, (short)eNetPacketID.CS_NOTICE_PVP_END);
+                        cNet.SendPacket(notice, (short)PacketProtocol.CS_NOTICE_PVP_END);
                     }
                     else if (pvpMode)
                     {
@@ -1693,7 +1693,7 @@ public class BattleLogic : MonoBehaviour {
                             notice.PVPWinnerUserIndex = 0;
                         }
                         Debug.Log("cNet.SendPacket<sCS_NOTICE_PVP_END>" + notice.PVPWinnerUserIndex);
-                        cNet.SendPacket(notice, (short)eNetPacketID.CS_NOTICE_PVP_END);
+                        cNet.SendPacket(notice, (short)PacketProtocol.CS_NOTICE_PVP_END);
                         // 이 노티스에 대한 응답패킷은 온다. 그후 턴진행이 실시간으로 진행되니까 무시하고 처리하면 됨.
                     }
                     else if (scenarioPlay)
@@ -1709,7 +1709,7 @@ public class BattleLogic : MonoBehaviour {
                                 Debug.Log("cNet.SendPacket<sCS_SCENARIO_COMPLETE_REQUEST>");
                                 sCS_SCENARIO_COMPLETE_REQUEST req = new sCS_SCENARIO_COMPLETE_REQUEST();
                                 req.ScenarioBit = userData.GetSelectChapNum();
-                                cNet.SendPacket(req, (short)eNetPacketID.CS_SCENARIO_COMPLETE_REQUEST);
+                                cNet.SendPacket(req, (short)PacketProtocol.CS_SCENARIO_COMPLETE_REQUEST);
                             }
                             else
                             {
@@ -1819,7 +1819,7 @@ public class BattleLogic : MonoBehaviour {
             notice.PVPGameIndex = pvpGameIdx;
             notice.MyUserIndex = userData.userIdx;
             notice.Turns = roundCnt;
-            cNet.SendPacket(notice, (short)eNetPacketID.CS_NOTICE_PVP_SCENE_END);
+            cNet.SendPacket(notice, (short)PacketProtocol.CS_NOTICE_PVP_SCENE_END);
             battleState = eBattleState.NONE;
             return;
         }
@@ -2266,7 +2266,7 @@ public class BattleLogic : MonoBehaviour {
             sCS_PVP_TURN_READY_REQUEST req = new sCS_PVP_TURN_READY_REQUEST();
             req.PVPGameIndex = pvpGameIdx;
             req.UserIndex = userData.userIdx;
-            cNet.SendPacket(req, (short)eNetPacketID.CS_PVP_TURN_READY_REQUEST);
+            cNet.SendPacket(req, (short)PacketProtocol.CS_PVP_TURN_READY_REQUEST);
             readyBtn.gameObject.SetActive(false);
         }
         else
@@ -2911,7 +2911,7 @@ public class BattleLogic : MonoBehaviour {
 
         if (handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().cardType == eCardType.UNIT)
         {
-            if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.SUPPORT_SKILL &&
+            if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.SupportSkillStartNum &&
                 !userList[supportPosNum].GetComponent<BattlePosInfo>().bUsingPos)
             {
                 if (CardSummon(userList[supportPosNum],
@@ -2922,8 +2922,8 @@ public class BattleLogic : MonoBehaviour {
                     handslot.GetComponent<HandCard>().SummonFin();
                 }
             }
-            else if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.DEF_SKILL &&
-            (int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill < (int)eUnitSkill.SUPPORT_SKILL)
+            else if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.DefenceSkillStartNum &&
+            (int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill < (int)eUnitSkill.SupportSkillStartNum)
             {// DF유닛이면서 스킬이 붙어있는 녀석은 앞
                 AIDSumnmon(handslot, false, userList);
             }
@@ -2951,7 +2951,7 @@ public class BattleLogic : MonoBehaviour {
     {
         if (handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().cardType == eCardType.UNIT)
         {
-            if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.SUPPORT_SKILL &&
+            if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.SupportSkillStartNum &&
                 !enemyList[supportPosNum].GetComponent<BattlePosInfo>().bUsingPos)
             {
                 if (CardSummon(enemyList[supportPosNum],
@@ -2962,8 +2962,8 @@ public class BattleLogic : MonoBehaviour {
                     handslot.GetComponent<HandCard>().SummonFin();
                 }
             }
-            else if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.DEF_SKILL &&
-            (int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill < (int)eUnitSkill.SUPPORT_SKILL)
+            else if ((int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill > (int)eUnitSkill.DefenceSkillStartNum &&
+            (int)handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().unitSkill < (int)eUnitSkill.SupportSkillStartNum)
             {// DF유닛이면서 스킬이 붙어있는 녀석은 앞
                 AIDSumnmon(handslot, true, enemyList);
             }
@@ -3490,7 +3490,7 @@ public class BattleLogic : MonoBehaviour {
                             req.UseCardIndex = handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().CardIdx;
                             req.CardPosition = i;
                             req.UserIndex = userData.userIdx;
-                            cNet.SendPacket(req, (short)eNetPacketID.CS_PVP_USE_CARD_REQUEST);
+                            cNet.SendPacket(req, (short)PacketProtocol.CS_PVP_USE_CARD_REQUEST);
                             pvpSummonHandSlotReady = handslot;
                         }
                         else
@@ -3534,7 +3534,7 @@ public class BattleLogic : MonoBehaviour {
                             req.UseCardIndex = handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().CardIdx;
                             req.CardPosition = i;
                             req.UserIndex = userData.userIdx;
-                            cNet.SendPacket(req, (short)eNetPacketID.CS_PVP_USE_CARD_REQUEST);
+                            cNet.SendPacket(req, (short)PacketProtocol.CS_PVP_USE_CARD_REQUEST);
                             pvpSummonHandSlotReady = handslot;
                         }
                         else
@@ -3573,7 +3573,7 @@ public class BattleLogic : MonoBehaviour {
                                 req.UseCardIndex = handslot.GetComponentInChildren<HandCard>().Card.GetComponent<CardInfo>().CardIdx;
                                 req.CardPosition = (i + 10);
                                 req.UserIndex = userData.userIdx;
-                                cNet.SendPacket(req, (short)eNetPacketID.CS_PVP_USE_CARD_REQUEST);
+                                cNet.SendPacket(req, (short)PacketProtocol.CS_PVP_USE_CARD_REQUEST);
                                 pvpSummonHandSlotReady = handslot;
                             }
                             else
@@ -3960,11 +3960,11 @@ public class BattleLogic : MonoBehaviour {
                 topCardInfoUnitSkillNameText.text = cLocalDesc.GetName(card.CardIdx);
                 topCardInfoUnitSkillText.text = cLocalDesc.GetSkillName(card.unitSkill);
                 topCardInfoUnitSkillDesc.text = cLocalDesc.GetSkillDesc(card.unitSkill);
-                if ((int)card.unitSkill > (int)eUnitSkill.SUPPORT_SKILL)
+                if ((int)card.unitSkill > (int)eUnitSkill.SupportSkillStartNum)
                 {
                     topCardInfoUnitSkillType.sprite = cGameData.SupSkillIcon;
                 }
-                else if ((int)card.unitSkill > (int)eUnitSkill.DEF_SKILL)
+                else if ((int)card.unitSkill > (int)eUnitSkill.DefenceSkillStartNum)
                 {
                     topCardInfoUnitSkillType.sprite = cGameData.DPSkillIcon;
                 }

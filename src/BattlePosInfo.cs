@@ -76,12 +76,12 @@ public class BattlePosInfo : MonoBehaviour {
         if(nuit)
         {
             effPosInfo.SetActive(true);
-            if((int)eUnitSkill.SPECIAL_NONE < (int)skill && vRow ==4)
+            if((int)eUnitSkill.SupportSkillStartNum < (int)skill && vRow ==4)
             {
                 effGoodPos.gameObject.SetActive(true);
-            }else if((int)eUnitSkill.DEF_NONE < (int)skill && (int)eUnitSkill.SPECIAL_NONE > (int)skill && vRow ==1){
+            }else if((int)eUnitSkill.DefenceSkillStartNum < (int)skill && (int)eUnitSkill.SupportSkillStartNum > (int)skill && vRow ==1){
                 effGoodPos.gameObject.SetActive(true);
-            }else if((int)eUnitSkill.DEF_NONE > (int)skill){
+            }else if((int)eUnitSkill.DefenceSkillStartNum > (int)skill){
                 if(vRow ==2 || vRow ==3)
                 {
                     effGoodPos.gameObject.SetActive(true);

@@ -1,19 +1,6 @@
 using UnityEngine;
 
-public enum eCardType{NONE, UNIT, MAGIC, CNT}
-public enum eCardRace {NONE, OFFENSE, DEVIATION, DEFEND, CNT}
-public enum eCardGrade {NONE, NORMAL, RARE, SRARE, URARE, CNT}
-//sum,des,buff,debuf
-public enum eMagicType{NONE, SUMMON, DESTRUCT, BUFF, DEBUFF, CNT}
 public enum eMagicApplyType{NONE, ONE, ALL, CNT}
-public enum eUnitSkill{NONE=0, UP, DOWN, LEFT, RIGHT, FORWARD, BACKWARD, GUARD, AFTER, COUNTER, BACK,
-                        DEF_NONE=10000, GUARNTEE, SENDFIRE, MURDER, VENGEANCE, SUPPORT, COVER, MENTORING,
-                        ADDNORMALATTACK, SPECIAL_NONE=20000, TOEIC, TORES, TOSPEACH, TOWRITE,
-                        SKILL_CNT };
-public enum eEFFCastingType{NONE, AREA, ALLY, NOHERO}
-public enum eEFFWeaponType{NONE, NONE_FINAL, REMOTE, ATTACHMENT, SWITCH, CNT}
-public enum eEFFBulletType{NONE, ARROW, THUNDER, CNT}
-public enum eEFFApplyType{NONE, HP_MINUS, HP_DIV, HP_PLUS, DP, AP, AS, DELETEALL, CNT} 
 
 public class CardInfo : MonoBehaviour {
 

@@ -49,9 +49,9 @@ public class CardInfoRender : MonoBehaviour {
 
         if(GetComponent<BCardInfo>().GetOriUnitSkill() != eUnitSkill.NONE)
         {
-            if((int)eUnitSkill.SPECIAL_NONE < (int)GetComponent<BCardInfo>().GetOriUnitSkill()){
+            if((int)eUnitSkill.SupportSkillStartNum < (int)GetComponent<BCardInfo>().GetOriUnitSkill()){
                 skillTypeIcon.sprite = supportSkillIcon;                                
-            }else if((int)eUnitSkill.DEF_NONE < (int)GetComponent<BCardInfo>().GetOriUnitSkill()){
+            }else if((int)eUnitSkill.DefenceSkillStartNum < (int)GetComponent<BCardInfo>().GetOriUnitSkill()){
                 skillTypeIcon.sprite = defSkillIcon;                
             }else{
                 skillTypeIcon.sprite = attSkillIcon;                

@@ -150,8 +150,8 @@ public class CardPackLogic : MonoBehaviour {
 
             GameObject magicUnitObj = allCardData.GetUnitMagicObj(msg.CardIndex[0]);
 
-            copyObj.GetComponent<MoveCardLogic>().Card = magicUnitObj.GetComponent<CardInfo>();
-            copyObj.GetComponent<MoveCardLogic>().SetCardInfo();
+            copyObj.GetComponent<DeckMoveCardLogic>().Card = magicUnitObj.GetComponent<CardInfo>();
+            copyObj.GetComponent<DeckMoveCardLogic>().SetCardInfo();
             //collider disable
             copyObj.GetComponent<BoxCollider2D>().enabled = false;
             getCardList.Add(copyObj);
@@ -161,11 +161,11 @@ public class CardPackLogic : MonoBehaviour {
                 overTextList[2].gameObject.SetActive(true);
 
                 overGpIamgeList[2].gameObject.SetActive(true);
-                overGpTextList[2].text = cGameData.GetStoneSellPrice(copyObj.GetComponent<MoveCardLogic>().Card.cardGrade).ToString();
+                overGpTextList[2].text = cGameData.GetStoneSellPrice(copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade).ToString();
 
                 overGpTextList[2].gameObject.SetActive(true);
 
-                if (copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.URARE) {
+                if (copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.URARE) {
                     overGpIamgeList[2].sprite = cGameData.SGPIcon;
                 }else{
                     overGpIamgeList[2].sprite = cGameData.GPIcon;                                    
@@ -189,17 +189,17 @@ public class CardPackLogic : MonoBehaviour {
                     newTextList[2].gameObject.SetActive(true);
                 }
 
-                if (copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.RARE) {
+                if (copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.RARE) {
                     rareTextList[2].text = "Rare";
                     rareTextList[2].color = new Color(0.98f, 0.0f, 0.0f);
                     rareTextList[2].GetComponent<Outline>().enabled = false;
                     rareTextList[2].gameObject.SetActive(true);
-                }else if(copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.SRARE){
+                }else if(copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.SRARE){
                     rareTextList[2].text = "SuperRare";
                     rareTextList[2].color = new Color(0.9f, 0.0f, 1.0f);
                     rareTextList[2].GetComponent<Outline>().enabled = false;
                     rareTextList[2].gameObject.SetActive(true);
-                }else if(copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.URARE){
+                }else if(copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.URARE){
                     rareTextList[2].text = "UltraRare";
                     rareTextList[2].color = new Color(1.0f, 0.98f, 0.29f);
                     rareTextList[2].GetComponent<Outline>().enabled = true;
@@ -223,8 +223,8 @@ public class CardPackLogic : MonoBehaviour {
 
                 GameObject magicUnitObj = allCardData.GetUnitMagicObj(msg.CardIndex[i]);
 
-                copyObj.GetComponent<MoveCardLogic>().Card = magicUnitObj.GetComponent<CardInfo>();
-                copyObj.GetComponent<MoveCardLogic>().SetCardInfo();
+                copyObj.GetComponent<DeckMoveCardLogic>().Card = magicUnitObj.GetComponent<CardInfo>();
+                copyObj.GetComponent<DeckMoveCardLogic>().SetCardInfo();
                 //collider disable
                 copyObj.GetComponent<BoxCollider2D>().enabled = false;
                 getCardList.Add(copyObj);
@@ -233,11 +233,11 @@ public class CardPackLogic : MonoBehaviour {
                 if (!msg.Added[i]) {
                     overTextList[i].gameObject.SetActive(true);
                     overGpIamgeList[i].gameObject.SetActive(true);
-                    overGpTextList[i].text = cGameData.GetStoneSellPrice(copyObj.GetComponent<MoveCardLogic>().Card.cardGrade).ToString();
+                    overGpTextList[i].text = cGameData.GetStoneSellPrice(copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade).ToString();
 
                     overGpTextList[i].gameObject.SetActive(true);
 
-                    if (copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.URARE) {
+                    if (copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.URARE) {
                         overGpIamgeList[i].sprite = cGameData.SGPIcon;
                     }else{
                         overGpIamgeList[i].sprite = cGameData.GPIcon;                                    
@@ -256,17 +256,17 @@ public class CardPackLogic : MonoBehaviour {
                         newTextList[i].gameObject.SetActive(true);
                     }
 
-                    if (copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.RARE) {
+                    if (copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.RARE) {
                         rareTextList[i].text = "Rare";
                         rareTextList[i].color = new Color(0.98f, 0.0f, 0.0f);
                         rareTextList[i].GetComponent<Outline>().enabled = false;
                         rareTextList[i].gameObject.SetActive(true);
-                    }else if(copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.SRARE){
+                    }else if(copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.SRARE){
                         rareTextList[i].text = "SuperRare";
                         rareTextList[i].color = new Color(0.9f, 0.0f, 1.0f);
                         rareTextList[i].GetComponent<Outline>().enabled = false;
                         rareTextList[i].gameObject.SetActive(true);
-                    }else if(copyObj.GetComponent<MoveCardLogic>().Card.cardGrade == eCardGrade.URARE){
+                    }else if(copyObj.GetComponent<DeckMoveCardLogic>().Card.cardGrade == eCardGrade.URARE){
                         rareTextList[i].text = "UltraRare";
                         rareTextList[i].color = new Color(1.0f, 0.98f, 0.29f);
                         rareTextList[i].GetComponent<Outline>().enabled = true;

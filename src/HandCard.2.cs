@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class HandCard : MonoBehaviour {
+public partial class HandCard : MonoBehaviour {
 
 	public GameObject Card;
 	public Text CostText;
@@ -133,7 +133,7 @@ public class HandCard : MonoBehaviour {
 			HPText.text = string.Empty + info.Hp.ToString();
 			HPImage.gameObject.SetActive(true);
 
-			if(eSkillType.NONE != info.unitSkill)
+			if(eUnitSkill.NONE != info.unitSkill)
 			{
 				SkillText.gameObject.SetActive(true);
 				SkillText.text = clocalDesc.GetSkillName(info.unitSkill);
@@ -149,7 +149,7 @@ public class HandCard : MonoBehaviour {
 			}
 
 			//스킬 타입 아이콘.
-			if(eSkillType.NONE != info.unitSkill)	//스킬없음.
+			if(eUnitSkill.NONE != info.unitSkill)	//스킬없음.
 			{
 				if(20000 < (int)info.unitSkill)
 				{

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataStruct;
 using ExCore.Net;
 
-using MiniJSON;
 
 public class HeroShopLogic : MonoBehaviour {
 

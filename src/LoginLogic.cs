@@ -38,7 +38,7 @@ public class LoginLogic : MonoBehaviour
 
         if ("Korean" == Application.systemLanguage.ToString())
         {
-            cUserData.SetLan((int)eLanguage.Korean);
+            cUserData.SetLan((int)eLan.Korean);
             verText.font = cLocalDesc.koreanFont;
             noticeText.font = cLocalDesc.koreanFont;
             selectingLanText.font = cLocalDesc.koreanFont;
@@ -46,7 +46,7 @@ public class LoginLogic : MonoBehaviour
         }
         else
         {
-            cUserData.SetLan((int)eLanguage.English);
+            cUserData.SetLan((int)eLan.English);
         }
 
         ID = cUserData.GetID();
@@ -70,11 +70,11 @@ public class LoginLogic : MonoBehaviour
             if (0 == cUserData.GetTutoClear())
             {
                 cGameData.SoundPlayIntroBGM();
-                Application.LoadLevel((int)eSceneName.InGame);   // tuto scene
+                Application.LoadLevel((int)eIngameScene.TUTORIAL_1);   // tuto scene
             }
             else
             {
-                Application.LoadLevel((int)eSceneName.Main);   // main scene
+                Application.LoadLevel((int)eIngameScene.MAIN_HOME);   // main scene
             }
             
         }        
@@ -111,7 +111,7 @@ public class LoginLogic : MonoBehaviour
 		clientVerCheckRequestMsg.MajorVersion = cGameData.MajorVersion;
 		clientVerCheckRequestMsg.MinorVersion = cGameData.MinorVersion;
 		clientVerCheckRequestMsg.Revision = cGameData.Revision;
-		cServer.SendPacket<sCS_CLIENT_VERSION_CHECK_REQUEST>(clientVerCheckRequestMsg, PACKETTYPE.PACKET_CS_CLIENT_VERSION_CHECK_REQUEST);
+		cServer.SendPacket<sCS_CLIENT_VERSION_CHECK_REQUEST>(clientVerCheckRequestMsg, PacketProtocol.CS_CLIENT_VERSION_CHECK_REQUEST);
 
         SetNoticeLogin(cLocalDesc.GetUIMsg(eUIMsg.LOGIN_0STEP_MSG));
     }
@@ -128,7 +128,7 @@ public class LoginLogic : MonoBehaviour
 
 		if(true == string.IsNullOrEmpty(ID))
 		{
-			cServer.SendPacket(PACKETTYPE.PACKET_CS_USER_ACCOUNT_MAKE_REQUEST);
+			cServer.SendPacket(PacketProtocol.CS_LOGIN_REGISTER_REQUEST);
 		}
 		else
 		{
@@ -138,7 +138,7 @@ public class LoginLogic : MonoBehaviour
 			if(0 < PW.Length)
 				System.Text.Encoding.UTF8.GetBytes(PW, 0, PW.Length, loginRequestMsg.UserPW, 0);	
 
-			cServer.SendPacket<sCS_LOGIN_REQUEST>(loginRequestMsg, PACKETTYPE.PACKET_CS_LOGIN_REQUEST);
+			cServer.SendPacket<sCS_LOGIN_REQUEST>(loginRequestMsg, PacketProtocol.CS_LOGIN_REQUEST);
 		}
 
         SetNoticeLogin(cLocalDesc.GetUIMsg(eUIMsg.LOGIN_1STEP_MSG));
@@ -155,7 +155,7 @@ public class LoginLogic : MonoBehaviour
             string pass2 = cUserData.GetPass2();
             System.Text.Encoding.UTF8.GetBytes(ID, 0, ID.Length, loginRequestMsg.UserID, 0);
             System.Text.Encoding.UTF8.GetBytes(pass2, 0, pass2.Length, loginRequestMsg.UserPW, 0);
-            cServer.SendPacket<sCS_LOGIN_REQUEST>(loginRequestMsg, PACKETTYPE.PACKET_CS_LOGIN_REQUEST);
+            cServer.SendPacket<sCS_LOGIN_REQUEST>(loginRequestMsg, PacketProtocol.CS_LOGIN_REQUEST);
 
             Debug.Log("LoginIDPWFail 1");
         }

@@ -597,7 +597,7 @@ public class MainTitleLogic : MonoBehaviour
 			GuildTalkErrOSMSG(cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_DAILY_LIMIT_MSG));
 			cUserData.SetPvPPossibleState(true);
 		}
-		else if (err != eGameError.NONE)
+		else if (err != eGameError.ERR_NO_ERROR)
 		{
 			Debug.Log("RecvWatchADEnd Error : " + err);
 			GuildTalkErrOSMSG(cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_FAIL_MSG));
@@ -632,7 +632,7 @@ public class MainTitleLogic : MonoBehaviour
 
 	public void RecvWatchADEnd(eGameError err)
 	{
-		if (err != eGameError.NONE)
+		if (err != eGameError.ERR_NO_ERROR)
 		{
 			Debug.Log("RecvWatchADEnd Error : " + err);
 			GuildTalkErrOSMSG(cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_DAILY_LIMIT_MSG));
@@ -810,7 +810,7 @@ public class MainTitleLogic : MonoBehaviour
 	{
 		BtnCashCanvasDisable();
 
-		if (err != eGameError.NONE)
+		if (err != eGameError.ERR_NO_ERROR)
 		{
 			Debug.Log("_CS_BILLING_CHECK_RESULT Error : " + err);
 			GuildTalkErrOSMSG(cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_CASH_BUY_FAIL_MSG));

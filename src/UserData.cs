@@ -798,7 +798,7 @@ public class UserData : MonoBehaviour{
 	}
 
 	public void RecvCreateCard(eGameError err){
-        if (err != eGameError.NO_ERROR)
+        if (err != eGameError.ERR_NO_ERROR)
         {
             this.BtnExitOK();
             GameObject.FindGameObjectWithTag("DeckEditController").GetComponent<EditDeckLogic>().CreateCardOK(true);
@@ -848,7 +848,7 @@ public class UserData : MonoBehaviour{
 	}
 	
 	public void RecvSellCard(eGameError err){
-        if (err != eGameError.NO_ERROR)
+        if (err != eGameError.ERR_NO_ERROR)
         {
             Debug.Log(err);
             this.BtnExitOK();
@@ -877,7 +877,7 @@ public class UserData : MonoBehaviour{
 	}
 	
 	public void RecvBuyHero(sCS_SHOP_BUY_HERO_RESULT msg){
-		if (msg.RetCode != eGameError.NO_ERROR) {
+		if (msg.RetCode != eGameError.ERR_NO_ERROR) {
             Debug.Log(msg.RetCode.ToString());
 
             GameObject.FindGameObjectWithTag("HeroShopController").GetComponent<HeroShopLogic>().BuyHeroOK(true);
@@ -917,7 +917,7 @@ public class UserData : MonoBehaviour{
 
 	public void RecvNick(sCS_SET_USER_NICKNAME_RESULT msg){
 		Debug.Log ("RecvNick");
-		if (msg.RetCode != eGameError.NO_ERROR) {
+		if (msg.RetCode != eGameError.ERR_NO_ERROR) {
             Debug.Log(msg.RetCode.ToString());
             return;
 		}
@@ -938,7 +938,7 @@ public class UserData : MonoBehaviour{
 	
 	public void RecvPass(sCS_SET_PASSWORD_RESULT msg){
 		Debug.Log ("RecvPass");
-		if (msg.RetCode == eGameError.NO_ERROR) {
+		if (msg.RetCode == eGameError.ERR_NO_ERROR) {
             Debug.Log(msg.RetCode.ToString());
             GameObject.FindGameObjectWithTag("MainTitleController").GetComponent<MainTitleLogic>().SetPassFin(false);
 		} else {
