@@ -7,8 +7,8 @@ using ExCore.Net;
 public class GameNetwork : MonoBehaviour {
 
 	//---- 게임 서버
-	private	string				_gameHost				= "203.0.113.84";
-	private	int					_gamePort				= 80;
+	public	string				_gameHost				= "203.0.113.84";
+	public	int					_gamePort				= 80;
 	
 	//---- Socket
 	private ExSingleSocket		_socket					= null;

@@ -71,6 +71,17 @@ namespace UnityEngine
             return (T)Clone(original, default, default, false);
         }
 
+        // The first active loaded component of type T, or null.
+        public static T FindObjectOfType<T>() where T : Component
+        {
+            foreach (GameObject go in Engine.Objects)
+            {
+                T found = go.activeInHierarchy ? go.GetComponent<T>() : null;
+                if (found != null) return found;
+            }
+            return null;
+        }
+
         // Deferred to the end of the current frame (Engine.Step).
         public static void Destroy(Object obj)
         {
