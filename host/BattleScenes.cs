@@ -184,14 +184,19 @@ public static partial class Scenes
 		return pos.Show();
 	}
 
-	// A hand slot: HandCard (User false for the enemy's hidden hand), its sprite and the collider the drag uses.
+	// A hand slot: HandCard and its sprite; the enemy's (User false) shows nothing, the player's has the card's texts
+	// and the collider the drag uses.
 	static GameObject HandSlot(GameObject root, string name, bool user, GameObject summonFinEff)
 	{
 		GameObject slot = New(name, root);
 		slot.AddComponent<SpriteRenderer>();
+		if (!user)
+		{
+			slot.AddComponent<HandCard>().User = false;
+			return slot.Show();
+		}
 		slot.AddComponent<BoxCollider2D>();
 		HandCard hand = Add<HandCard>(slot, "Card", "summonFinEff");
-		hand.User = user;
 		hand.summonFinEff = summonFinEff;
 		hand.ActingEff.AddComponent<Text>();
 		Hide(hand.ActingEff, hand.disActingBG, hand.cardLock.gameObject, hand.disActingText.gameObject);

@@ -68,8 +68,13 @@ public class TextWatch
 		foreach (GameObject obj in Engine.AllGameObjects())
 		{
 			Text text = obj.GetComponent<Text>();
-			if (text == null || !obj.activeInHierarchy)
+			if (text == null)
 				continue;
+			if (!obj.activeInHierarchy)
+			{
+				last.Remove(text);		// shown again later: printed again
+				continue;
+			}
 			last.TryGetValue(text, out string before);
 			if (text.text != before)
 			{

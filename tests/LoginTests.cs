@@ -76,7 +76,7 @@ public class LoginTests
 		{
 			game.AtLogin();
 			game.Gesture("LoginLogic.BtnLanSet 1");
-			game.Gesture("LoginLogic.LogicBtnClick false");
+			Gestures.Run("LoginLogic.LogicBtnClick false");
 			Assert.Equal("Korean", GameFixture.TextOf("selectingLanText"));
 			Assert.Equal("환영합니다.", GameFixture.TextOf("noticeText"));
 		}

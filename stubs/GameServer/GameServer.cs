@@ -257,16 +257,17 @@ public class GameServer
         return 1 + _accountsByID.Values.Count(o => o.ArenaPoint > a.ArenaPoint);
     }
 
-    void RollDay(Account a)
+    // true when a new day began for this account
+    bool RollDay(Account a)
     {
         DateTime today = DateTime.UtcNow.Date;
-        if (a.Day != today)
-        {
-            a.Day = today;
-            a.AdWatchCount = 0;
-            a.FreePackUsed = false;
-            a.TodayArenaCount = 0;
-        }
+        if (a.Day == today)
+            return false;
+        a.Day = today;
+        a.AdWatchCount = 0;
+        a.FreePackUsed = false;
+        a.TodayArenaCount = 0;
+        return true;
     }
 
     int Owned(Account a, int cardIdx)
@@ -459,7 +460,8 @@ public class GameServer
         if (s.Account == null)
             return;   // everything below needs a login
         Account acc = s.Account;
-        RollDay(acc);
+        if (RollDay(acc))
+            Send(s, PacketProtocol.CS_PUSH_RESET_DAILY_ACTION_COUNT);
 
         switch (id)
         {
