@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	const int MACHINA = 50901001, ANGEL = 50902001, DEVIL = 50903001, ODIN = 50904001, TIAMAT = 50905001;
-	static GameObject battleUnit, battleMagic;
+	static GameObject battleUnit, battleMagic, summonFinEff;
 
 	static void BuildBattle(int level)
 	{
@@ -31,7 +31,10 @@ public static partial class Scenes
 			b.userFTurnSummonCard.Add(null);
 			b.enemyFTurnSummonCard.Add(null);
 		}
-		GameObject summonFinEff = Effect("summonFinEff");
+		if (!battleUnit)
+			BattlePrefabs();
+		b.battleUnitCard = battleUnit;
+		b.battleMagicCard = battleMagic;
 		for (int i = 0; i < 3; i++)
 		{
 			b.userCastingList.Add(BattlePos(root, "UserCasting" + i, false, -10, 2 * (1 - i), 0, 0));
@@ -39,13 +42,9 @@ public static partial class Scenes
 		}
 		for (int i = 0; i < 5; i++)
 		{
-			b.userHandSlotList.Add(HandSlot(root, "UserHandSlot" + i, true, summonFinEff));
-			b.enemyHandSlotList.Add(HandSlot(root, "EnemyHandSlot" + i, false, summonFinEff));
+			b.userHandSlotList.Add(HandSlot(root, "UserHandSlot" + i, true));
+			b.enemyHandSlotList.Add(HandSlot(root, "EnemyHandSlot" + i, false));
 		}
-		if (!battleUnit)
-			BattlePrefabs();
-		b.battleUnitCard = battleUnit;
-		b.battleMagicCard = battleMagic;
 
 		// what the scripts find on the UI objects
 		b.effManaUP.AddComponent<ParticleSystem>();
@@ -100,8 +99,8 @@ public static partial class Scenes
 			else
 			{
 				int[] heroes = { MACHINA, ANGEL, DEVIL, ODIN, TIAMAT };
-				eCardRace race = Card(heroes[level - (int)eIngameScene.STORY_BASE - 1]).GetComponent<CardInfo>().cardRace;
 				b.enemyFTurnSummonCard[b.heroPosNum] = Card(heroes[level - (int)eIngameScene.STORY_BASE - 1]);
+				eCardRace race = b.enemyFTurnSummonCard[b.heroPosNum].GetComponent<CardInfo>().cardRace;
 				b.userCardInfoList = Deck(30, c => c.cardType == eCardType.UNIT && c.Cost >= 1 && c.Cost <= 6);
 				b.enemyCardInfoList = Deck(30, c => c.cardType == eCardType.UNIT && c.Cost >= 1 && c.Cost <= 6
 					&& (c.cardRace == race || c.cardRace == eCardRace.NORMAL));
@@ -186,7 +185,7 @@ public static partial class Scenes
 
 	// A hand slot: HandCard and its sprite; the enemy's (User false) shows nothing, the player's has the card's texts
 	// and the collider the drag uses.
-	static GameObject HandSlot(GameObject root, string name, bool user, GameObject summonFinEff)
+	static GameObject HandSlot(GameObject root, string name, bool user)
 	{
 		GameObject slot = New(name, root);
 		slot.AddComponent<SpriteRenderer>();
@@ -204,9 +203,11 @@ public static partial class Scenes
 		return slot.Show();
 	}
 
-	// The unit (and hero) and magic card prefabs the battle summons, and the bullet of ranged units.
+	// The unit (and hero) and magic card prefabs the battle summons, the bullet of ranged units and the effect of a
+	// hand card played.
 	static void BattlePrefabs()
 	{
+		summonFinEff = Effect("summonFinEff");
 		GameObject bullet = Prefab("Bullet");
 		bullet.AddComponent<Rigidbody2D>();
 		bullet.AddComponent<Bullet>();
@@ -238,7 +239,7 @@ public static partial class Scenes
 		Under(canvas, magic.nameText, magic.skillDescText, magic.costText);
 	}
 
-	// Puts the objects of these components (or these objects) under parent, so they show and hide with it.
+	// Puts the objects of these components under parent, so that they show and hide with it.
 	static void Under(GameObject parent, params Component[] cs)
 	{
 		foreach (Component c in cs)

@@ -24,8 +24,13 @@ public static class Gestures
 			Application.LoadLevel(int.Parse(rest));
 			return null;
 		case "summon":
-			string[] hp = rest.Split(' ');
-			return Call("BattleLogic", "CheckSummon", hp[0] + " " + hp[1]);
+			// hand slot H onto position P: 0..9 own side, 10..19 the enemy's
+			BattleLogic battle = (BattleLogic)Find("BattleLogic");
+			if (battle == null)
+				return "no active BattleLogic";
+			int[] hp = Array.ConvertAll(rest.Split(' '), int.Parse);
+			battle.CheckSummon(battle.userHandSlotList[hp[0]], hp[1] < 10 ? battle.userList[hp[1]] : battle.enemyList[hp[1] - 10]);
+			return null;
 		}
 		int dot = words[0].IndexOf('.');
 		if (dot < 0)

@@ -40,7 +40,15 @@ public static class Program
 			{
 				if (line.Trim() == "quit")
 					return 0;
-				string err = Gestures.Run(line);
+				string err;
+				try
+				{
+					err = Gestures.Run(line);
+				}
+				catch (Exception e)
+				{
+					err = (e.InnerException ?? e).Message;
+				}
 				if (err != null)
 					Console.WriteLine("? " + err);
 			}

@@ -45,6 +45,8 @@ public static partial class Scenes
 		UserData userData = Add<UserData>(god, "enemyHero");
 		for (int i = 0; i < 2; i++)
 			userData.decklist.Add(Add<CDeckInfo>(New("Deck" + (i + 1), god).Show(), "hero"));
+		foreach (Text text in new[] { userData.pvpCallBoxText, userData.pvpCallOKBtnText, userData.pvpCallNOBtnText })
+			text.transform.parent = userData.pvpCallCanvas.transform;
 		Hide(userData.pvpCallCanvas, userData.exitCanvas, userData.netDisCanvas);
 
 		string[] hostPort = Server.Split(':');

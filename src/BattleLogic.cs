@@ -773,6 +773,8 @@ public class BattleLogic : MonoBehaviour {
                     summonUnitList.RemoveAt(0);
                     summonAttackETime = 0;
                 }
+                else
+                    summonUnitList.RemoveAt(0);
             }
         }
 
@@ -1171,7 +1173,7 @@ public class BattleLogic : MonoBehaviour {
         rewardCPText.text = cGameData.GetStoryRewardCP(temp).ToString();
         rewardArenaPointText.text = string.Empty;
 
-        if (cGameData.GetStoryRewardCP(temp) != 0)
+        if (cGameData.GetStoryRewardCardIdx(temp) != 0)
         {// 스텝별 보상으로 카드가 있다면 이것을 보여줘야함.
             rewardArenaPointText.text = cLocalDesc.GetUIMsg(eUIMsg.BATTLE_STORY_REWARD_CARD_MSG);
         }
@@ -1629,7 +1631,7 @@ public class BattleLogic : MonoBehaviour {
                     }
 
 
-                    if (userData.GetTutoArenaClear() == 0)
+                    if (normalMode && userData.GetTutoArenaClear() == 0)
                     {
                         userData.TutoArenaClear();
                         GameOverUI.SetActive(true);
@@ -1769,7 +1771,7 @@ public class BattleLogic : MonoBehaviour {
             return;
         }
 
-        for (int i = 0; i < fieldUnitList.Count; i++)
+        while (fieldUnitList.Count > 0)
         {
             if (fieldUnitList[0].GetComponent<BattlePosInfo>().bUsingPos)
             {

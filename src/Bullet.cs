@@ -57,6 +57,7 @@ public class Bullet : MonoBehaviour {
             if(attackUnitObj)
             {
                 attackUnitObj.GetComponent<UnitAI>().FinAttackAni();
+                attackUnitObj = null;
             }        
             Destroy(this.gameObject);        
         }    

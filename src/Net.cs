@@ -63,11 +63,22 @@ public class Net : MonoBehaviour
 				cUserData.netDisCanvas.gameObject.SetActive(true);
 		}
 
-		foreach (Packet packet in packets)
+		for (int i = 0; i < packets.Count; i++)
 		{
-			if (packet.Protocol != (short)PacketProtocol.CS_PONG)
+			if (Held(packets[i]))
+			{
+				// kept, with those after it, for the next frame
+				lock (queueLock)
+				{
+					packets.RemoveRange(0, i);
+					packets.AddRange(queuePacket);
+					queuePacket = new Queue<Packet>(packets);
+				}
+				break;
+			}
+			if (packets[i].Protocol != (short)PacketProtocol.CS_PONG)
 				requestSending = false;
-			Dispatch(packet);
+			Dispatch(packets[i]);
 		}
 
 		// the PvP battle scene has started: the server may begin
@@ -76,6 +87,16 @@ public class Net : MonoBehaviour
 			pvpReadySending = false;
 			SendPacket((short)PacketProtocol.CS_NOTICE_PVP_READY_TO_START, false);
 		}
+	}
+
+	// A PvP round start waits until the battle has played the stage start that CS_PUSH_PVP_START began (the server
+	// sends both at once; handled in one frame, the round would be overwritten by the stage start).
+	private bool Held(Packet packet)
+	{
+		if (packet.Protocol != (short)PacketProtocol.CS_PUSH_PVP_TURN_START)
+			return false;
+		BattleLogic battle = Object.FindObjectOfType<BattleLogic>();
+		return battle != null && battle.battleState == BattleLogic.eBattleState.STAGE_START;
 	}
 
 	public bool GetRequestSending()
@@ -119,6 +140,13 @@ public class Net : MonoBehaviour
 
 	private void Dispatch(Packet packet)
 	{
+		// the PvP battle packets go to the battle; one that comes after it has gone (the player left) is dropped
+		BattleLogic battle = Object.FindObjectOfType<BattleLogic>();
+		if (battle == null && packet.Protocol >= (short)PacketProtocol.CS_PUSH_PVP_START && packet.Protocol <= (short)PacketProtocol.CS_PUSH_PVP_RESULT)
+			return;
+		if (battle == null && packet.Protocol == (short)PacketProtocol.CS_ARENA_PVP_SURRENDER_RESULT)
+			return;
+
 		switch ((PacketProtocol)packet.Protocol)
 		{
 		//---- login
@@ -271,8 +299,9 @@ public class Net : MonoBehaviour
 		case PacketProtocol.CS_PVP_MATCHING_RESULT:
 			sCS_PVP_MATCHING_RESULT matching = Body<sCS_PVP_MATCHING_RESULT>(packet);
 			cUserData.NET_CS_PVP_MATCHING_RESULT(matching);
+			// the requester's search ended with nobody (the other side of an offer only has its box closed)
 			ArenaLogic cArena = Object.FindObjectOfType<ArenaLogic>();
-			if (matching.RetCode != eGameError.ERR_NO_ERROR && cArena != null)
+			if (matching.RetCode != eGameError.ERR_NO_ERROR && cArena != null && cUserData.pvpWaiting)
 				cArena.PvPMatchingTimeOver();
 			break;
 		case PacketProtocol.CS_ARENA_PVP_OFFER_REQUEST:
@@ -291,26 +320,26 @@ public class Net : MonoBehaviour
 			Application.LoadLevel((int)(pveMode ? eIngameScene.ARENA_READY : eIngameScene.PVP_BATTLE));
 			break;
 		case PacketProtocol.CS_PUSH_PVP_START:
-			Object.FindObjectOfType<BattleLogic>().NET_CS_PUSH_PVP_START(Body<sCS_PUSH_PVP_START>(packet));
+			battle.NET_CS_PUSH_PVP_START(Body<sCS_PUSH_PVP_START>(packet));
 			break;
 		case PacketProtocol.CS_PUSH_PVP_TURN_START:
 			sCS_PUSH_PVP_TURN_START turn = Body<sCS_PUSH_PVP_TURN_START>(packet);
-			Object.FindObjectOfType<BattleLogic>().NET_CS_PUSH_PVP_TURN_START(turn.PVPGameIndex, turn.Turns);
+			battle.NET_CS_PUSH_PVP_TURN_START(turn.PVPGameIndex, turn.Turns);
 			break;
 		case PacketProtocol.CS_PVP_USE_CARD_RESULT:
-			Object.FindObjectOfType<BattleLogic>().NET_CS_PVP_USE_CARD_RESULT(Body<sCS_PVP_USE_CARD_RESULT>(packet));
+			battle.NET_CS_PVP_USE_CARD_RESULT(Body<sCS_PVP_USE_CARD_RESULT>(packet));
 			break;
 		case PacketProtocol.CS_PVP_TURN_READY_RESULT:
-			Object.FindObjectOfType<BattleLogic>().NET_CS_PVP_TURN_READY_RESULT(Body<sCS_PVP_TURN_READY_RESULT>(packet));
+			battle.NET_CS_PVP_TURN_READY_RESULT(Body<sCS_PVP_TURN_READY_RESULT>(packet));
 			break;
 		case PacketProtocol.CS_PUSH_PVP_SCENE_START:
-			Object.FindObjectOfType<BattleLogic>().NET_CS_PUSH_PVP_SCENE_START();
+			battle.NET_CS_PUSH_PVP_SCENE_START();
 			break;
 		case PacketProtocol.CS_PUSH_PVP_RESULT:
-			Object.FindObjectOfType<BattleLogic>().NET_CS_PUSH_PVP_RESULT(Body<sCS_PUSH_PVP_RESULT>(packet));
+			battle.NET_CS_PUSH_PVP_RESULT(Body<sCS_PUSH_PVP_RESULT>(packet));
 			break;
 		case PacketProtocol.CS_ARENA_PVP_SURRENDER_RESULT:
-			Object.FindObjectOfType<BattleLogic>().NET_CS_ARENA_PVP_SURRENDER_RESULT(Body<sCS_ARENA_PVP_SURRENDER_RESULT>(packet));
+			battle.NET_CS_ARENA_PVP_SURRENDER_RESULT(Body<sCS_ARENA_PVP_SURRENDER_RESULT>(packet));
 			break;
 		}
 	}

@@ -19,7 +19,6 @@ public class GameServer
     const int DECK_SLOT_COUNT = 2;
     const int PVP_TURN_READY_TIMEOUT_MS = 46000;   // the client auto-readies after 45 s and sends nothing
     const int PVP_SCENE_END_TIMEOUT_MS = 60000;
-    const int PVP_MATCHING_TIMEOUT_MS = Define.MAX_PVP_MATCHING_WAIT_TIME + 500;
 
     class Deck
     {
@@ -56,6 +55,7 @@ public class GameServer
         public DateTime SearchStart;
         public Session OfferTo;
         public DateTime OfferTime;
+        public Account Offered;           // the last player offered this search's match
         public HashSet<Session> Declined = new HashSet<Session>();
         public Game Game;
         public List<byte> Receipt = new List<byte>();
@@ -97,6 +97,14 @@ public class GameServer
 
     public int Port { get; private set; }
     public bool Verbose;
+
+    // PvP waits (ms): the whole search (the client gives up at 30 s, the server at 30.5 s), and one offer's answer.
+    // Settable for tests.
+    public int MatchingWaitMs = Define.MAX_PVP_MATCHING_WAIT_TIME + 500;
+    public int OfferWaitMs = Define.MAX_PVP_OFFER_WAIT_TIME;
+
+    // For tests: called with the sender's user index (0 before login) and the protocol id of every packet received.
+    public Action<long, PacketProtocol> Received;
 
     // For tests: the cards the next booster packs give, in order, before random ones.
     public readonly System.Collections.Concurrent.ConcurrentQueue<int> NextPackCards = new System.Collections.Concurrent.ConcurrentQueue<int>();
@@ -406,6 +414,8 @@ public class GameServer
         {
             if (Verbose)
                 Console.WriteLine("recv " + (PacketProtocol)p.Protocol + " (" + p.Protocol + ") " + p.Body.Length + " bytes");
+            if (Received != null)
+                Received(s.Account != null ? s.Account.UserIndex : 0, (PacketProtocol)p.Protocol);
             try
             {
                 Handle(s, p);
@@ -594,6 +604,7 @@ public class GameServer
                     s.SearchStart = DateTime.UtcNow;
                     s.Declined.Clear();
                     s.OfferTo = null;
+                    s.Offered = null;
                     TryMatch(s);
                 }
                 break;
@@ -959,7 +970,20 @@ public class GameServer
             return;
         a.OfferTo = target;
         a.OfferTime = DateTime.UtcNow;
+        a.Offered = target.Account;
         Send(target, PacketProtocol.CS_ARENA_PVP_OFFER_REQUEST, new sCS_ARENA_PVP_OFFER_REQUEST { RivalIndex = a.Account.UserIndex, RivalNickName = Str(a.Account.Nick, Define.MAX_NICKNAME_LENGTH) });
+    }
+
+    // The search ran out. The rule: if some player was offered the match during it (and declined, was busy or let the
+    // offer run out), the requester plays the last one's deck against the AI (PvE fallback, 66); if nobody could be
+    // offered, the requester is told that nobody was found (25 ERR_PVP_MATCHING_TIME_OVER).
+    void MatchingTimeOver(Session s)
+    {
+        StopSearch(s);
+        if (s.Offered != null)
+            SendMatchingInfo(s, s.Offered, PacketProtocol.CS_PUSH_PVP_MATCHING_INFO_PVE_MODE);
+        else
+            Send(s, PacketProtocol.CS_PVP_MATCHING_RESULT, new sCS_PVP_MATCHING_RESULT { RetCode = eGameError.ERR_PVP_MATCHING_TIME_OVER });
     }
 
     void Match(Session a, Session b)
@@ -983,7 +1007,7 @@ public class GameServer
         SendMatchingInfo(b, a.Account);
     }
 
-    void SendMatchingInfo(Session s, Account rival)
+    void SendMatchingInfo(Session s, Account rival, PacketProtocol id = PacketProtocol.CS_PUSH_PVP_MATCHING_INFO)
     {
         Deck d = SelectedDeck(rival);
         sCS_PUSH_PVP_MATCHING_INFO info = new sCS_PUSH_PVP_MATCHING_INFO();
@@ -991,7 +1015,7 @@ public class GameServer
         info.RivalNickName = Str(rival.Nick, Define.MAX_NICKNAME_LENGTH);
         info.RivalHeroCardIndex = d.Hero;
         info.RivalCardList = (int[])d.Cards.Clone();
-        Send(s, PacketProtocol.CS_PUSH_PVP_MATCHING_INFO, info);
+        Send(s, id, info);
     }
 
     //---- PvP battle
@@ -1055,13 +1079,12 @@ public class GameServer
                 {
                     if (s.Searching)
                     {
-                        if ((now - s.SearchStart).TotalMilliseconds > PVP_MATCHING_TIMEOUT_MS)
+                        if ((now - s.SearchStart).TotalMilliseconds > MatchingWaitMs)
                         {
-                            StopSearch(s);
-                            Send(s, PacketProtocol.CS_PVP_MATCHING_RESULT, new sCS_PVP_MATCHING_RESULT { RetCode = eGameError.ERR_PVP_MATCHING_TIME_OVER });
+                            MatchingTimeOver(s);
                             continue;
                         }
-                        if (s.OfferTo != null && (now - s.OfferTime).TotalMilliseconds > Define.MAX_PVP_OFFER_WAIT_TIME)
+                        if (s.OfferTo != null && (now - s.OfferTime).TotalMilliseconds > OfferWaitMs)
                         {
                             s.Declined.Add(s.OfferTo);
                             CloseOffer(s);

@@ -1,0 +1,416 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The battles against the AI (arena, tutorial, story, practice) played from the start against the server stand-in,
+// then the rules the battle rests on. Battles run on frames of 0.1 s simulated time.
+public class BattleTests
+{
+	const int Footman = 50100002, Soldier = 50100004, Veteran = 50100005, ArmorBaner = 50104002, ManaUpper = 50105003,
+		BigUnit = 50100008, Bolt = 50200001, Might = 50204002, ReturnToHell = 50203008;
+
+	static BattleLogic Battle => GameObject.FindGameObjectWithTag("GameController")?.GetComponent<BattleLogic>();
+	static UserData User => GameObject.FindGameObjectWithTag("God").GetComponent<UserData>();
+	static LocalDesc Desc => GameObject.FindGameObjectWithTag("God").GetComponent<LocalDesc>();
+	static string[] AllButArena => Array.FindAll(GameFixture.AllTutorials, s => s != "TutoArenaClear");
+
+	// Frames of 0.1 s until cond holds or `seconds` of game time have passed.
+	static bool Run(Func<bool> cond, float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.1f)
+		{
+			if (cond())
+				return true;
+			Engine.Step(0.1f);
+		}
+		return cond();
+	}
+
+	// The `summon H P` gesture's call: hand card H dragged onto position P (10 + i is the enemy's position i).
+	static void Summon(int h, int p)
+	{
+		Battle.CheckSummon(Battle.userHandSlotList[h], p < 10 ? Battle.userList[p] : Battle.enemyList[p - 10]);
+	}
+
+	static void Hand(int slot, int cardIdx)
+	{
+		Battle.userHandSlotList[slot].GetComponent<HandCard>().GetCard(GameObject.FindGameObjectWithTag("God").GetComponent<ALLCardInfo>().allCardList.Find(c => c.GetComponent<CardInfo>().CardIdx == cardIdx));
+	}
+
+	static UnitAI At(int p)
+	{
+		GameObject unit = (p < 10 ? Battle.userList[p] : Battle.enemyList[p - 10]).GetComponent<BattlePosInfo>().cardSummonInfo;
+		return unit ? unit.GetComponent<UnitAI>() : null;
+	}
+
+	// A hero brought to 0 HP, as the last hit does.
+	static void Down(GameObject hero)
+	{
+		hero.GetComponent<UnitAI>().StatApply(0, 0, -hero.GetComponent<UnitAI>().unitHp);
+		hero.GetComponent<UnitAI>().CheckDead();
+	}
+
+	// The battle scene `level` entered from the main title, at the READY of round 1 (cinemas tapped through).
+	static void Enter(GameFixture game, string gesture, int level)
+	{
+		game.Gesture(gesture);
+		Assert.True(game.StepUntil(() => Application.loadedLevel == level && Battle != null));
+		Assert.True(Run(() => Tap() && Battle.IsReadyState(), 60));
+	}
+
+	// The player taps the cinema's next button when it shows; always true.
+	static bool Tap()
+	{
+		if (Battle != null && Battle.nextCinemaClickBtn.IsActive())
+			Battle.NextCinemaBtnClick();
+		return true;
+	}
+
+	// Mirror battle with an enemy that has no cards: only what the test plays happens.
+	static void Mirror(GameFixture game)
+	{
+		game.Login(2);
+		game.Gesture("level 13");
+		Assert.True(game.StepUntil(() => Battle != null));
+		Engine.Step(0.1f);
+		Battle.enemyCardInfoList.Clear();
+		Assert.True(Run(() => Battle.IsReadyState(), 10));
+	}
+
+	static void NextRound()
+	{
+		int round = Battle.MaxMana;
+		Battle.UserPressReadyBtn();
+		Assert.True(Run(() => Battle.MaxMana > round && Battle.IsReadyState(), 60));
+	}
+
+	[Fact]
+	public void ArenaTutorialRivalIsPlayedWithoutTheServerAndClearsTheArenaTutorial()
+	{
+		using (var game = new GameFixture(AllButArena))
+		{
+			game.Login(2);
+			game.Gesture("level 9");
+			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.ARENA_ARENASEASON_NAME1_TUTO_MSG), GameFixture.TextOf("enemyNameText0"));
+			game.Gesture("ArenaLogic.BtnSeasonRewardPop");
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.ARENA_ARENASEASON_TITLE_MSG), GameFixture.TextOf("arenaSeasonTitleText"));
+			game.Gesture("ArenaLogic.BtnSeasonRewardPopExit");
+			Assert.Null(GameFixture.TextOf("arenaSeasonTitleText"));
+
+			int gp = User.GetGP();
+			Enter(game, "ArenaLogic.EnemyBtn 2", 10);
+			Assert.Equal(50901001, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo.CardIdx);
+			Assert.Equal(30, Battle.enemyCardInfoList.Count + Battle.enemyHandSlotList.FindAll(s => s.GetComponent<HandCard>().Card != null).Count);
+			Down(Battle.enemyHero);
+			Assert.True(Run(() => GameFixture.TextOf("gameoverText") != null, 10));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_GAME_WIN_MSG), GameFixture.TextOf("gameoverText"));
+			Assert.Equal("0", GameFixture.TextOf("rewardGPText"));
+			Assert.Equal(1, PlayerPrefs.GetInt("TutoArenaClear"));
+			game.StepUntil(() => false, 0.3f);	// time for an answer, had anything been sent
+			Assert.Equal(gp, User.GetGP());
+
+			game.Gesture("level 9");
+			Assert.True(game.StepUntil(() => Gestures.Find("ArenaLogic") != null));
+			game.Gesture("ArenaLogic.BtnExit");
+			Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
+		}
+	}
+
+	[Fact]
+	public void ArenaRivalChosenIsPlayedByAutoPlayToTheEndThenReportedWithTheGPAndASurrenderIsTold()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			game.Login(2);
+			game.Gesture("level 9");
+			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
+			Assert.Equal("Rival1", GameFixture.TextOf("enemyNameText0"));
+			int gp = User.GetGP();
+			Enter(game, "ArenaLogic.EnemyBtn 0", 10);
+			Assert.Equal(User.enemyHero, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo.gameObject);
+			Assert.Equal(30, User.enemyDeckList.Count);
+
+			game.Gesture("BattleLogic.BtnAuto");
+			Assert.True(Run(() => Battle.battleState == BattleLogic.eBattleState.NONE, 1500));
+			bool won = Battle.enemyHero.GetComponent<UnitAI>().unitHp <= 0;
+			Assert.True(won || Battle.hero.GetComponent<UnitAI>().unitHp <= 0);
+			Assert.True(game.StepUntil(() => GameFixture.TextOf("rewardGPText") != null));
+			Assert.Equal(Desc.GetUIMsg(won ? eUIMsg.BATTLE_GAME_WIN_MSG : eUIMsg.BATTLE_GAME_LOSE_MSG), GameFixture.TextOf("gameoverText"));
+			Assert.Equal(won ? "30" : "0", GameFixture.TextOf("rewardGPText"));
+			Assert.Equal(gp + (won ? 30 : 0), User.GetGP());
+
+			game.Gesture("level 9");
+			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
+			Enter(game, "ArenaLogic.EnemyBtn 3", 10);
+			game.Gesture("BattleLogic.BtnSurender");
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_SURRENDER_BOX_MSG), GameFixture.TextOf("surenderBoxText"));
+			game.Gesture("BattleLogic.BtnSurenderOK");
+			Assert.True(game.StepUntil(() => GameFixture.TextOf("gameoverText") != null));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_GAME_LOSE_MSG), GameFixture.TextOf("gameoverText"));
+			Assert.Equal("0", GameFixture.TextOf("rewardGPText"));
+		}
+	}
+
+	[Fact]
+	public void CardsDraggedOntoPositionsSummonUnitsAndCastMagicOnOwnAndEnemyUnits()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			Hand(0, Footman);
+			Hand(1, BigUnit);
+			Hand(2, Might);
+			Hand(3, Bolt);
+			Summon(1, 4);
+			Assert.Null(At(4));
+			Summon(0, 3);
+			Assert.Equal(Footman, At(3).cCardInfo.CardIdx);
+			Assert.Null(Battle.userHandSlotList[0].GetComponent<HandCard>().Card);
+			Engine.Step(0.1f);
+			Assert.Equal("0/1", GameFixture.TextOf("ManaText"));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_MANALACK_MSG) + "\n5 " + Desc.GetUIMsg(eUIMsg.MANA_MSG), GameFixture.TextOf("UserHandSlot1 disActingText"));
+
+			NextRound();
+			UnitAI enemyHero = Battle.enemyHero.GetComponent<UnitAI>();
+			int hp = enemyHero.unitHp, ap = At(3).unitAp;
+			Summon(2, 3);
+			Summon(3, 17);
+			Assert.True(Run(() => Battle.summonUnitList.Count == 0, 5));
+			Assert.Equal(ap + 2, At(3).unitAp);
+			Assert.Equal(hp - (4 - enemyHero.unitDp), enemyHero.unitHp);
+			Assert.Equal("0/2", GameFixture.TextOf("ManaText"));
+		}
+	}
+
+	[Fact]
+	public void StoryChapterWonIsReportedRewardedAndOpensTheNextAndAClearedOneSaysSo()
+	{
+		using (var game = new GameFixture(AllButArena))
+		{
+			game.Login(2);
+			int[] chapters = { 1, 2, 1 };
+			for (int i = 0; i < chapters.Length; i++)
+			{
+				int chapter = chapters[i];
+				game.Gesture("MainTitleLogic.BtnStoryClick");
+				game.Gesture("MainTitleLogic.BtnStoryDetailClick " + chapter);
+				HashSet<string> talks = new HashSet<string>();
+				game.Gesture("MainTitleLogic.BtnStoryStart");
+				Assert.True(game.StepUntil(() => Application.loadedLevel == 15 + chapter && Battle != null));
+				Assert.True(Run(() => talks.Add(Battle.enemyTalkText.text) | Tap() && Battle.IsReadyState(), 60));
+				Assert.Contains(Desc.GetScenarioTalk(50101 + 1000 * chapter), talks);
+				Down(Battle.enemyHero);
+				Assert.True(Run(() => talks.Add(Battle.talkText.text) | Tap() && Battle.battleState == BattleLogic.eBattleState.NONE, 30));
+				Assert.Contains(Desc.GetScenarioTalk(50202 + 1000 * chapter), talks);
+				Assert.True(game.StepUntil(() => GameFixture.TextOf("rewardSGPText") != null));
+				GameData data = GameObject.FindGameObjectWithTag("God").GetComponent<GameData>();
+				if (i < 2)
+				{
+					Assert.Equal(data.GetStoryRewardSGP(chapter - 1) + " " + data.GetStoryRewardCP(chapter - 1), GameFixture.TextOf("rewardSGPText") + " " + GameFixture.TextOf("rewardCPText"));
+					Assert.Equal(data.GetStoryRewardCardIdx(chapter - 1) != 0 ? Desc.GetUIMsg(eUIMsg.BATTLE_STORY_REWARD_CARD_MSG) : "", GameFixture.TextOf("rewardArenaPointText"));
+				}
+				else
+					Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_STORY_ALREAY_CLEAR_MSG), GameFixture.TextOf("rewardArenaPointText"));
+				Assert.Equal(Math.Min(i + 2, 3), User.GetStoryModeNum());
+				game.Gesture("level 2");
+				Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
+				Engine.Step(0.1f);
+				game.Gesture("MainTitleLogic.BtnStoryClick");
+				Assert.Equal(i > 0, GameObject.FindGameObjectWithTag("MainTitleController").GetComponent<MainTitleLogic>().chapterBtnList[2].interactable);
+				game.Gesture("MainTitleLogic.BtnStoryCloseClick");
+			}
+		}
+	}
+
+	[Fact]
+	public void FirstLoginPlaysTutorialBattles5To8WithTheirTalksThenTheMainTitle()
+	{
+		using (var game = new GameFixture())
+		{
+			game.Login(5);
+			HashSet<string> talks = new HashSet<string>();
+			for (int level = 5; level <= 8; level++)
+			{
+				Assert.True(Run(() => Battle != null, 1));
+				Engine.Step(0.1f);
+				Battle.BtnAuto();
+				Assert.True(Run(() => talks.Add(Battle ? Battle.talkText.text + "|" + Battle.enemyTalkText.text + "|" + GameFixture.TextOf("tutoLastText") : "")
+					| Tap() && Application.loadedLevel != level, 300), "scene " + level);
+				string all = string.Join("|", talks);
+				Assert.Contains(Desc.GetScenarioTalk(40101 + 1000 * level), all);
+				Assert.Contains(Desc.GetScenarioTalk(level == 8 ? 41040 : 40202 + 1000 * level), all);
+				Assert.Equal(level == 8 ? 2 : level + 1, Application.loadedLevel);
+			}
+			Assert.Contains(Desc.GetTextBoxMsg(eTextBoxMsg.TUTO_LAST_MSG), string.Join("|", talks));
+			Assert.True(Run(() => PlayerPrefs.GetInt("TutoClear") == 1, 1));
+		}
+	}
+
+	[Fact]
+	public void HeroWarAndMirrorBattlesEndWithTheirLocalResults()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			game.Login(2);
+			Enter(game, "level 12", 12);
+			Assert.Equal("HERO WAR LV " + User.GetHeroWarModeLv(), GameFixture.TextOf("heroWarLvText"));
+			Assert.Equal(User.GetHeroWarSummonCardCost(), At(15).cCardInfo.Cost);
+			Assert.Equal(4, Battle.enemyCardInfoList.Count + Battle.enemyHandSlotList.FindAll(s => s.GetComponent<HandCard>().Card != null).Count);
+			int lv = User.GetHeroWarModeLv();
+			Down(Battle.enemyHero);
+			Assert.True(Run(() => GameFixture.TextOf("gameoverText") != null, 10));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_GAME_WIN_MSG), GameFixture.TextOf("gameoverText"));
+			Assert.True(Battle.nextStageBtn.IsActive());
+			Assert.Equal(lv + 1, PlayerPrefs.GetInt("heroWarModeLv"));
+
+			Enter(game, "level 13", 13);
+			Assert.Equal(Battle.hero.GetComponent<UnitAI>().cCardInfo, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo);
+			game.Gesture("BattleLogic.BtnSurender");
+			game.Gesture("BattleLogic.BtnSurenderOK");
+			Assert.True(Run(() => GameFixture.TextOf("gameoverText") != null, 10));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_GAME_LOSE_MSG), GameFixture.TextOf("gameoverText"));
+		}
+	}
+
+	[Fact]
+	public void DamageIsAttackLessDefenceWithThePositionsAndSkillsAndTheDeadLeaveTheirPlace()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			Battle.Mana = 8;
+			int[] cards = { Footman, Soldier, Veteran, ArmorBaner };
+			int[] places = { 1, 4, 5, 6 };
+			for (int i = 0; i < cards.Length; i++)
+			{
+				Hand(0, cards[i]);
+				Summon(0, places[i]);
+			}
+			UnitAI guard = At(1), soldier = At(4), veteran = At(5), armorBaner = At(6);
+			Assert.Equal(new[] { 1, 1, 6 }, new[] { guard.unitAp, guard.unitDp, guard.unitHp });
+			Assert.Equal(4, armorBaner.unitAp);
+
+			soldier.Damaged(veteran.gameObject);
+			Assert.Equal(new[] { 3, 0 }, new[] { soldier.unitHp, soldier.unitDp });
+			armorBaner.SetDisSummonPenalty();
+			guard.Damaged(armorBaner.gameObject);
+			Assert.Equal(2, guard.unitHp);
+			veteran.SetDisSummonPenalty();
+			soldier.Damaged(veteran.gameObject);
+			Assert.True(soldier.CheckDead());
+			Assert.True(Run(() => !Battle.userList[4].GetComponent<BattlePosInfo>().bUsingPos, 1.5f));
+			Assert.False(soldier);
+		}
+	}
+
+	// Several fixed steps in one frame used to let the bullet strike on each before it was destroyed.
+	[Fact]
+	public void ARangedHerosBulletHitsOnce()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			UnitAI hero = Battle.hero.GetComponent<UnitAI>(), enemyHero = Battle.enemyHero.GetComponent<UnitAI>();
+			Assert.NotEqual(eEFFBulletType.NONE, hero.cCardInfo.effBulletType);
+			int hp = enemyHero.unitHp;
+			NextRound();
+			Assert.Equal(hp - hero.unitAp, enemyHero.unitHp);
+		}
+	}
+
+	// The units on 3 and 5 die by the player's own magic just before the battle phase (the enemy, without cards, is
+	// ready by then); their places empty only after the phase began: the heroes after them must still attack.
+	[Fact]
+	public void UnitsThatFellBeforeTheirTurnDoNotCostTheNextTheirAttack()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			Battle.Mana = 2;
+			Hand(0, Footman);
+			Summon(0, 3);
+			Hand(0, Footman);
+			Summon(0, 5);
+			NextRound();
+			Run(() => false, 3.5f);
+			Battle.Mana = 6;
+			Hand(0, ReturnToHell);
+			Summon(0, 3);
+			int hp = Battle.hero.GetComponent<UnitAI>().unitHp;
+			NextRound();
+			Assert.Null(At(3));
+			Assert.Null(At(5));
+			Assert.True(Battle.hero.GetComponent<UnitAI>().unitHp < hp);
+		}
+	}
+
+	// The player's magic, played first, kills the two units played after it before their summon attacks.
+	[Fact]
+	public void UnitsKilledBeforeTheirSummonAttackDoNotHoldUpTheRound()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			Battle.Mana = 8;
+			int[] cards = { ReturnToHell, Footman, Footman };
+			int[] places = { 7, 3, 4 };
+			for (int i = 0; i < cards.Length; i++)
+			{
+				Hand(0, cards[i]);
+				Summon(0, places[i]);
+			}
+			Battle.UserPressReadyBtn();
+			Assert.True(Run(() => Battle.battleState == BattleLogic.eBattleState.BATTLE_START, 15));
+			Assert.Null(At(3));
+			Assert.Null(At(4));
+		}
+	}
+
+	[Fact]
+	public void ManaGrowsEachRoundAndASupportUnitAddsTwo()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			Assert.Equal("1/1", GameFixture.TextOf("ManaText"));
+			NextRound();
+			Engine.Step(0.1f);
+			Assert.Equal("2/2", GameFixture.TextOf("ManaText"));
+			Hand(0, ManaUpper);
+			Summon(0, 9);
+			NextRound();
+			Engine.Step(0.1f);
+			Assert.Equal("5/3", GameFixture.TextOf("ManaText"));
+		}
+	}
+
+	[Fact]
+	public void TheHandIsRefilledEachRoundAndShuffledOnceKeepingLockedCards()
+	{
+		using (var game = new GameFixture(GameFixture.AllTutorials))
+		{
+			Mirror(game);
+			List<HandCard> hand = Battle.userHandSlotList.ConvertAll(s => s.GetComponent<HandCard>());
+			Assert.All(hand, h => Assert.NotNull(h.Card));
+			Assert.Equal(25, Battle.userCardInfoList.Count);
+			GameObject kept = hand[0].Card;
+			hand[0].cardLock.isOn = true;
+			game.Gesture("BattleLogic.Shuffle");
+			Assert.Equal(kept, hand[0].Card);
+			Assert.All(hand, h => Assert.NotNull(h.Card));
+			Assert.Equal(25, Battle.userCardInfoList.Count);
+			Assert.False(Battle.shuffleBtn.IsActive());
+
+			Hand(1, Footman);
+			Summon(1, 3);
+			Assert.Null(hand[1].Card);
+			NextRound();
+			Assert.NotNull(hand[1].Card);
+			Assert.Equal(24, Battle.userCardInfoList.Count);
+			Assert.True(Battle.shuffleBtn.IsActive());
+		}
+	}
+}
