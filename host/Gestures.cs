@@ -91,6 +91,8 @@ public static class Gestures
 			return word == "1" || word.Equals("true", StringComparison.OrdinalIgnoreCase);
 		if (type == typeof(GameObject))
 			return GameObject.Find(word);
+		if (type == typeof(CardInfo))		// a card by its index
+			return GameObject.FindGameObjectWithTag("God").GetComponent<ALLCardInfo>().GetUnitMagicObj(int.Parse(word)).GetComponent<CardInfo>();
 		return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
 	}
 }

@@ -28,10 +28,10 @@ public class BattleTests
 		return cond();
 	}
 
-	// The `summon H P` gesture's call: hand card H dragged onto position P (10 + i is the enemy's position i).
+	// The `summon H P` gesture: hand card H dragged onto position P (10 + i is the enemy's position i).
 	static void Summon(int h, int p)
 	{
-		Battle.CheckSummon(Battle.userHandSlotList[h], p < 10 ? Battle.userList[p] : Battle.enemyList[p - 10]);
+		Assert.Null(Gestures.Run("summon " + h + " " + p));
 	}
 
 	static void Hand(int slot, int cardIdx)
@@ -168,6 +168,11 @@ public class BattleTests
 			Assert.Null(At(4));
 			Summon(0, 3);
 			Assert.Equal(Footman, At(3).cCardInfo.CardIdx);
+			game.Gesture("BattleLogic.SetTopCardInfo " + Footman);		// pressing the unit shows its details
+			Assert.Equal(Desc.GetName(Footman), GameFixture.TextOf(At(3).cCardInfo.unitSkill == eUnitSkill.NONE ? "topCardInfoUnitNameText" : "topCardInfoUnitSkillNameText"));
+			Assert.True(GameObject.Find("topCardInfoUnit") || GameObject.Find("topCardInfoUnitSkill"));
+			game.Gesture("BattleLogic.DisableTopCardInfo");
+			Assert.False(GameObject.Find("topCardInfoUnit") || GameObject.Find("topCardInfoUnitSkill"));
 			Assert.Null(Battle.userHandSlotList[0].GetComponent<HandCard>().Card);
 			Engine.Step(0.1f);
 			Assert.Equal("0/1", GameFixture.TextOf("ManaText"));
