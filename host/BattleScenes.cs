@@ -239,13 +239,6 @@ public static partial class Scenes
 		Under(canvas, magic.nameText, magic.skillDescText, magic.costText);
 	}
 
-	// Puts the objects of these components under parent, so that they show and hide with it.
-	static void Under(GameObject parent, params Component[] cs)
-	{
-		foreach (Component c in cs)
-			c.transform.parent = parent.transform;
-	}
-
 	// Scene 9: the arena. Five rival buttons (shown when the rivals come), the season reward popup, and the rival
 	// and deck of the arena tutorial.
 	static void BuildArena()

@@ -45,8 +45,7 @@ public static partial class Scenes
 		UserData userData = Add<UserData>(god, "enemyHero");
 		for (int i = 0; i < 2; i++)
 			userData.decklist.Add(Add<CDeckInfo>(New("Deck" + (i + 1), god).Show(), "hero"));
-		foreach (Text text in new[] { userData.pvpCallBoxText, userData.pvpCallOKBtnText, userData.pvpCallNOBtnText })
-			text.transform.parent = userData.pvpCallCanvas.transform;
+		Under(userData.pvpCallCanvas.gameObject, userData.pvpCallBoxText, userData.pvpCallOKBtnText, userData.pvpCallNOBtnText);
 		Hide(userData.pvpCallCanvas, userData.exitCanvas, userData.netDisCanvas);
 
 		string[] hostPort = Server.Split(':');
@@ -135,6 +134,13 @@ public static partial class Scenes
 			main.chapterBtnIConList.Add(Add<Image>(New("chapterBtnICon" + chapter, main.storyCanvas.gameObject).Show()));
 			main.chapterBtnClearTextList.Add(Add<Text>(New("chapterBtnClearText" + chapter, main.storyCanvas.gameObject)));
 		}
+		Under(main.nickUI, main.nickInputDesc, main.nickInputBtnText, main.nickPreText, main.nickInputText);
+		Under(main.storyDetailCanvas.gameObject, main.storyText, main.rewardCPText, main.rewardSGPText);
+		Under(main.accountInputCanvas.gameObject, main.PassWordInputText);
+		Under(main.accountInfoCanvas.gameObject, main.ID, main.PW);
+		Under(main.eventCardPurcahseInfo, main.eventCardPeriodText);
+		Under(main.arenaPlayBtn.gameObject, main.arenaPlayRewardText, main.arenaPlayRewardCntText, main.arenaPlayRewardIConCP,
+			main.arenaPlayRewardIConSGP);
 		main.talkBG.AddComponent<AutoObjActive>();
 		New("talkText", main.talkBG).Show().AddComponent<Text>();
 		main.systalkBG.AddComponent<AutoObjActive>();
@@ -219,6 +225,13 @@ public static partial class Scenes
 	{
 		foreach (GameObject o in objs)
 			o.SetActive(false);
+	}
+
+	// Puts each component's object inside parent, as the popup that holds it.
+	static void Under(GameObject parent, params Component[] cs)
+	{
+		foreach (Component c in cs)
+			c.transform.parent = parent.transform;
 	}
 
 	// A prefab: kept outside the scene under an inactive root, so only its clones run.
