@@ -1,5 +1,4 @@
 // Scene 4 (deck editor), as its Unity scene file would hold it.
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,33 +16,18 @@ public static partial class Scenes
 		logic.rowTextInfo = Prefab("RowText");
 		logic.rowTextInfo.AddComponent<Text>();
 
-		logic.heroSelectPop = New("heroSelectPop", root);
-		FillUnder(logic, logic.heroSelectPop, "heroSelectTitleText");
-		logic.createCardPop = New("createCardPop", root);
-		FillUnder(logic, logic.createCardPop, "createCardTitleText", "createCardNameText", "createCardPriceText",
-			"createCardPriceIcon", "createCardCountText", "createCardBtn", "createCardCreateBtnText");
-		logic.sellCardPop = New("sellCardPop", root);
-		FillUnder(logic, logic.sellCardPop, "sellCardTitleText", "sellCardNameText", "sellCardPriceText",
-			"sellCardPriceIcon", "sellCardCountText", "sellCardBtn", "sellCardSellBtnText");
-		logic.waitingServer = New("waitingServer", root);
-		FillUnder(logic, logic.waitingServer, "waitingText");
-		logic.tutoUI = New("tutoUI", root);
-		FillUnder(logic, logic.tutoUI, "tutoText");
 		Fill(logic);
+		Under(logic.heroSelectPop, logic.heroSelectTitleText);
+		Under(logic.createCardPop, logic.createCardTitleText, logic.createCardNameText, logic.createCardPriceText,
+			logic.createCardPriceIcon, logic.createCardCountText, logic.createCardBtn, logic.createCardCreateBtnText);
+		Under(logic.sellCardPop, logic.sellCardTitleText, logic.sellCardNameText, logic.sellCardPriceText,
+			logic.sellCardPriceIcon, logic.sellCardCountText, logic.sellCardBtn, logic.sellCardSellBtnText);
+		Under(logic.waitingServer, logic.waitingText);
+		Under(logic.tutoUI, logic.tutoText);
 		logic.errNotice.gameObject.AddComponent<AutoObjActive>();
 
 		Hide(logic.heroSelectPop, logic.createCardPop, logic.sellCardPop, logic.waitingServer, logic.tutoUI,
 			logic.errNotice.gameObject);
 		root.Show();
-	}
-
-	// Each named field of c: a shown child of parent named after the field, carrying the field's component.
-	static void FillUnder(Component c, GameObject parent, params string[] fields)
-	{
-		foreach (string name in fields)
-		{
-			FieldInfo f = c.GetType().GetField(name);
-			f.SetValue(c, New(name, parent).Show().AddComponent(f.FieldType));
-		}
 	}
 }

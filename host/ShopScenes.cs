@@ -12,16 +12,13 @@ public static partial class Scenes
 	{
 		GameObject root = New("CardPackShop", null, "CardPackController");
 		CardPackLogic logic = root.AddComponent<CardPackLogic>();
-		logic.packDetailPop = New("packDetailPop", root);
-		ShopText(logic.packDetailPop, "PackDetail", "5 cards a pack: Normal, Rare, SuperRare or UltraRare");
-		logic.errNotice = ShopText(root, "errNotice", "");
-		logic.errNotice.gameObject.AddComponent<AutoObjActive>();
-		logic.getCardPop = New("getCardPop", root);
 		logic.cardRenderInfo = CardRender(Prefab("CardRender"));
 		logic.cardRenderInfo.AddComponent<SpriteRenderer>();
 		logic.cardRenderInfo.AddComponent<BoxCollider2D>();
 		New("Canvas", logic.cardRenderInfo).Show().AddComponent<Canvas>();
 		Fill(logic);
+		ShopText(logic.packDetailPop, "PackDetail", "5 cards a pack: Normal, Rare, SuperRare or UltraRare");
+		logic.errNotice.gameObject.AddComponent<AutoObjActive>();
 		for (int i = 1; i <= Define.MAX_CARD_COUNT_PER_BOOSTER_PACK; i++)
 		{
 			GameObject pos = New("Card" + i, logic.getCardPop).Show();
@@ -50,22 +47,11 @@ public static partial class Scenes
 	static void BuildHeroShop()
 	{
 		GameObject root = New("HeroShop", null, "HeroShopController");
-		HeroShopLogic logic = root.AddComponent<HeroShopLogic>();
-		logic.heroDetailPop = New("heroDetailPop", root);
-		logic.heroDetailPop2 = New("heroDetailPop2", root);
-		logic.heroName = ShopText(logic.heroDetailPop, "heroName", "");
-		logic.heroDesc = ShopText(logic.heroDetailPop, "heroDesc", "");
-		logic.godText = ShopText(logic.heroDetailPop, "godText", "");
-		logic.APText = ShopText(logic.heroDetailPop, "APText", "");
-		logic.DPText = ShopText(logic.heroDetailPop, "DPText", "");
-		logic.HPText = ShopText(logic.heroDetailPop, "HPText", "");
-		logic.heroImage = New("heroImage", logic.heroDetailPop2).Show().AddComponent<Image>();
-		logic.godImage = New("godImage", logic.heroDetailPop2).Show().AddComponent<Image>();
-		logic.waitingServer = New("waitingServer", root);
-		logic.waitingText = ShopText(logic.waitingServer, "waitingText", "");
-		logic.errNotice = ShopText(root, "errNotice", "");
+		HeroShopLogic logic = Add<HeroShopLogic>(root);
+		Under(logic.heroDetailPop, logic.heroName, logic.heroDesc, logic.godText, logic.APText, logic.DPText, logic.HPText);
+		Under(logic.heroDetailPop2, logic.heroImage, logic.godImage);
+		Under(logic.waitingServer, logic.waitingText);
 		logic.errNotice.gameObject.AddComponent<AutoObjActive>();
-		Fill(logic);
 		Hide(logic.heroDetailPop, logic.heroDetailPop2, logic.waitingServer, logic.errNotice.gameObject);
 		root.Show();
 
