@@ -2,12 +2,18 @@ using UnityEngine;
 
 // 유닛 애니메이션: the animation and effect layer of a unit or hero, on the "Ani" child of the battle unit.
 // The events of Unity's animations are played here by timers: a ranged attack's bullet calls UnitAI.FinAttackAni
-// when it arrives (Bullet), and the death animation ends in UnitAI.FinDestroyAni.
+// when it arrives (Bullet), the summon animation ends in UnitAI.SummonImageFin and the death animation in
+// UnitAI.FinDestroyAni.
 public class UnitAnimation : MonoBehaviour {
 
 	public GameObject bullet;			// 불릿 프리팹 (Bullet, Rigidbody2D)
 
 	private EffInfo cEffInfo;
+
+	// 소환 애니메이션 시간
+	private bool bSummonAni;
+	private float summonAniETime;
+	private float summonAniTime = 0.5f;
 
 	// 파괴 애니메이션 시간
 	private bool bDestroyAni;
@@ -15,6 +21,15 @@ public class UnitAnimation : MonoBehaviour {
 	private float destroyAniTime = 1.0f;
 
 	void Update(){
+		if( bSummonAni ){
+			summonAniETime += Time.deltaTime;
+
+			if( summonAniETime > summonAniTime ){
+				bSummonAni = false;
+				GetComponentInParent<UnitAI>().SummonImageFin();
+			}
+		}
+
 		if( bDestroyAni ){
 			destroyAniETime += Time.deltaTime;
 
@@ -27,6 +42,8 @@ public class UnitAnimation : MonoBehaviour {
 
 	public void SetInit(){
 		cEffInfo = GameObject.Find("EffInfo").GetComponent<EffInfo>();
+		bSummonAni = true;
+		summonAniETime = 0;
 	}
 
 	public void EffSkillActive(){

@@ -160,6 +160,8 @@ public class BattleTests
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
 			Mirror(game);
+			foreach (GameObject hero in new[] { Battle.hero, Battle.enemyHero })		// the summon animation's end shows the stats
+				Assert.Equal(hero.GetComponent<UnitAI>().unitHp.ToString(), hero.GetComponent<UnitAI>().HPPt.text);
 			Hand(0, Footman);
 			Hand(1, BigUnit);
 			Hand(2, Might);
@@ -168,6 +170,8 @@ public class BattleTests
 			Assert.Null(At(4));
 			Summon(0, 3);
 			Assert.Equal(Footman, At(3).cCardInfo.CardIdx);
+			Assert.True(Run(() => At(3).HPPt.text != "", 1));
+			Assert.Equal(new[] { "1", "2", "", "3" }, new[] { At(3).CostPt.text, At(3).AKPt.text, At(3).DPPt.text, At(3).HPPt.text });
 			game.Gesture("BattleLogic.SetTopCardInfo " + Footman);		// pressing the unit shows its details
 			Assert.Equal(Desc.GetName(Footman), GameFixture.TextOf(At(3).cCardInfo.unitSkill == eUnitSkill.NONE ? "topCardInfoUnitNameText" : "topCardInfoUnitSkillNameText"));
 			Assert.True(GameObject.Find("topCardInfoUnit") || GameObject.Find("topCardInfoUnitSkill"));
