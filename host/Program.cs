@@ -36,6 +36,9 @@ public static class Program
 		while (!Engine.QuitRequested)
 		{
 			int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 35;
+			Engine.Step(1f / fps);
+			shown.Print();
+			Thread.Sleep(1000 / fps);
 			while (lines.TryTake(out string line))
 			{
 				if (line.Trim() == "quit")
@@ -52,9 +55,6 @@ public static class Program
 				if (err != null)
 					Console.WriteLine("? " + err);
 			}
-			Engine.Step(1f / fps);
-			shown.Print();
-			Thread.Sleep(1000 / fps);
 		}
 		return 0;
 	}

@@ -46,6 +46,8 @@ public static partial class Scenes
 		for (int i = 0; i < 2; i++)
 			userData.decklist.Add(Add<CDeckInfo>(New("Deck" + (i + 1), god).Show(), "hero"));
 		Under(userData.pvpCallCanvas.gameObject, userData.pvpCallBoxText, userData.pvpCallOKBtnText, userData.pvpCallNOBtnText);
+		Labels(userData.exitCanvas, eTextBoxMsg.GAME_EXIT, eTextBoxMsg.OK, eTextBoxMsg.NO);
+		Labels(userData.netDisCanvas, eTextBoxMsg.NET_DISCONNECT, eTextBoxMsg.OK);
 		Hide(userData.pvpCallCanvas, userData.exitCanvas, userData.netDisCanvas);
 
 		string[] hostPort = Server.Split(':');
@@ -139,6 +141,11 @@ public static partial class Scenes
 		Under(main.accountInputCanvas.gameObject, main.PassWordInputText);
 		Under(main.accountInfoCanvas.gameObject, main.ID, main.PW);
 		Under(main.eventCardPurcahseInfo, main.eventCardPeriodText);
+		Under(main.cardPackTutoUI, main.cardPackTutoText);
+		Under(main.editDeckTutoUI, main.editDeckTutoText);
+		Under(main.arenaTutoUI, main.arenaTutoText);
+		Under(main.heroShopTutoUI, main.heroShopTutoText);
+		Under(main.practicsCanvas.gameObject, main.tutoText, main.mirrorText);
 		Under(main.arenaPlayBtn.gameObject, main.arenaPlayRewardText, main.arenaPlayRewardCntText, main.arenaPlayRewardIConCP,
 			main.arenaPlayRewardIConSGP);
 		main.talkBG.AddComponent<AutoObjActive>();
@@ -234,11 +241,33 @@ public static partial class Scenes
 			c.transform.parent = parent.transform;
 	}
 
+	// The static labels of a popup on the God object, named "popup MSG": their text box messages.
+	static void Labels(Component popup, params eTextBoxMsg[] msgs)
+	{
+		foreach (eTextBoxMsg msg in msgs)
+		{
+			GameObject label = New(popup.name + " " + msg, popup.gameObject).Show();
+			label.AddComponent<Text>();
+			label.AddComponent<BoxLabel>().msg = msg;
+		}
+	}
+
 	// A prefab: kept outside the scene under an inactive root, so only its clones run.
 	static GameObject Prefab(string name)
 	{
 		GameObject obj = new GameObject(name);
 		obj.transform.parent = prefabs.transform;
 		return obj;
+	}
+}
+
+// A static label as the scene holds it: its text box message from the texts data, in the language chosen at login.
+public class BoxLabel : MonoBehaviour
+{
+	public eTextBoxMsg msg;
+
+	void Update()
+	{
+		GetComponent<Text>().text = GetComponentInParent<LocalDesc>().GetTextBoxMsg(msg);
 	}
 }

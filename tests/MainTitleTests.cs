@@ -33,7 +33,7 @@ public class MainTitleTests
 				game.Login(2);
 				Engine.Step(0.1f);
 				if (shown[i] != null)
-					Assert.True(Shown(shown[i]), shown[i]);
+					Assert.True(Shown(shown[i]) && GameFixture.TextOf(shown[i].Replace("UI", "Text")) != null, shown[i]);
 			}
 			Assert.True(Main.heroShopBtn.interactable && Main.storyBtn.interactable && Main.accountBtn.interactable);
 		}
@@ -53,6 +53,10 @@ public class MainTitleTests
 			Assert.True(Shown("arenaPlayBtn") && Shown("freePackBtn"));
 			Assert.Equal("100", GameFixture.TextOf("arenaPlayRewardText"));
 			Assert.False(string.IsNullOrEmpty(GameFixture.TextOf("sysText")));
+
+			Assert.Null(GameFixture.TextOf("cardPackTutoText") ?? GameFixture.TextOf("heroShopTutoText") ?? GameFixture.TextOf("mirrorText"));
+			game.Gesture("MainTitleLogic.PracticsBtnClick");
+			Assert.Equal("Mirror Battle", GameFixture.TextOf("mirrorText"));
 
 			game.Gesture("MainTitleLogic.GuildBtnClick");
 			Assert.True(Shown("talkBG"));
@@ -155,12 +159,14 @@ public class MainTitleTests
 			Input.PressKey(KeyCode.Escape);
 			Engine.Step(0.03f);
 			Assert.True(Shown("exitCanvas"));
+			Engine.Step(0.03f);
+			Assert.Equal("Do you want to quit the game?", GameFixture.TextOf("exitCanvas GAME_EXIT"));
 			Input.PressKey(KeyCode.Escape);
 			Engine.Step(0.03f);
 			Assert.False(Shown("exitCanvas"));
 
 			game.Server.Stop();
-			Assert.True(game.StepUntil(() => Shown("netDisCanvas")));
+			Assert.True(game.StepUntil(() => GameFixture.TextOf("netDisCanvas NET_DISCONNECT") == "The connection to the server was lost."));
 		}
 	}
 }
