@@ -84,12 +84,12 @@ public static partial class Scenes
 		Add<LocalDesc>(god);
 		GameData gameData = Add<GameData>(god, "effInfo");
 		gameData.MajorVersion = 1;
-		for (int chapter = 1; chapter <= 5; chapter++)
+		foreach (StoryTable.Row row in StoryTable.Load(StoryTable.DefaultPath))
 		{
-			gameData.StoryRewardCardIdxList.Add(chapter % 2 == 1 ? 50102004 : 0);
-			gameData.StoryRewardCPList.Add(50 * chapter);
-			gameData.StoryRewardSGPList.Add(100 * chapter);
-			gameData.StoryTextList.Add(80000 + chapter);
+			gameData.StoryRewardCardIdxList.Add(row.CardIdx);
+			gameData.StoryRewardCPList.Add(row.CP);
+			gameData.StoryRewardSGPList.Add(row.SGP);
+			gameData.StoryTextList.Add(row.StoryText);
 		}
 
 		gameData.effInfo = New("EffInfo", god).Show().AddComponent<EffInfo>();

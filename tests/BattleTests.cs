@@ -128,6 +128,7 @@ public class BattleTests
 			game.Gesture("level 9");
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
 			Assert.Equal("Rival1", GameFixture.TextOf("enemyNameText0"));
+			Assert.Equal(Desc.GetUIMsg(eUIMsg.ARENA_ARENASEASON_NOT_RANK_MSG), GameFixture.TextOf("arenaRankText"));
 			int gp = User.GetGP();
 			Enter(game, "ArenaLogic.EnemyBtn 0", 10);
 			Assert.Equal(User.enemyHero, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo.gameObject);
@@ -204,6 +205,7 @@ public class BattleTests
 			for (int i = 0; i < chapters.Length; i++)
 			{
 				int chapter = chapters[i];
+				int cp = User.GetCP(), sgp = User.GetSGP(), cards = User.cardList.Count;
 				game.Gesture("MainTitleLogic.BtnStoryClick");
 				game.Gesture("MainTitleLogic.BtnStoryDetailClick " + chapter);
 				HashSet<string> talks = new HashSet<string>();
@@ -224,6 +226,9 @@ public class BattleTests
 				else
 					Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_STORY_ALREAY_CLEAR_MSG), GameFixture.TextOf("rewardArenaPointText"));
 				Assert.Equal(Math.Min(i + 2, 3), User.GetStoryModeNum());
+				bool paid = i < 2;		// the first win of a chapter pays its reward, a replay nothing
+				Assert.True(game.StepUntil(() => User.cardList.Count == cards + (paid && data.GetStoryRewardCardIdx(chapter - 1) != 0 ? 1 : 0)));
+				Assert.Equal((cp + (paid ? data.GetStoryRewardCP(chapter - 1) : 0)) + " " + (sgp + (paid ? data.GetStoryRewardSGP(chapter - 1) : 0)), User.GetCP() + " " + User.GetSGP());
 				game.Gesture("level 2");
 				Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
 				Engine.Step(0.1f);

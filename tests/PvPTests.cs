@@ -271,6 +271,7 @@ public class PvPTests
 			Assert.Equal(eGameError.ERR_NO_ERROR, b.Expect<sCS_ARENA_PVP_SURRENDER_RESULT>(PacketProtocol.CS_ARENA_PVP_SURRENDER_RESULT).RetCode);
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("gameoverText") != null));
 			Assert.Equal(Msg(eUIMsg.BATTLE_GAME_WIN_MSG), GameFixture.TextOf("gameoverText"));
+			Assert.Equal(1, User.GetArenaPlayCnt());		// counted by the client, no day count push
 		}
 	}
 
@@ -328,6 +329,7 @@ public class PvPTests
 				Assert.False(User.pvpInPvEing);
 				Assert.True(Got(log, User.userIdx, PacketProtocol.CS_NOTICE_PVP_END));
 				Assert.True(game.StepUntil(() => User.GetGP() > gp));
+				Assert.Equal(1, User.GetArenaPlayCnt());
 			}
 		}
 	}

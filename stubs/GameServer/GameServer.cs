@@ -84,6 +84,7 @@ public class GameServer
     readonly Dictionary<int, sCardInfo> _cards = new Dictionary<int, sCardInfo>();
     readonly List<int> _heroes = new List<int>();
     readonly List<int> _packCards = new List<int>();
+    readonly List<StoryTable.Row> _story = StoryTable.Load(StoryTable.DefaultPath);   // the story chapters' rewards
     readonly Dictionary<string, Account> _accountsByID = new Dictionary<string, Account>();
     readonly Dictionary<long, Account> _accounts = new Dictionary<long, Account>();
     readonly List<Account> _bots = new List<Account>();
@@ -249,19 +250,37 @@ public class GameServer
     void PushCP(Session s) { Send(s, PacketProtocol.CS_PUSH_CHANGE_USER_CASHMONEY, new sCS_PUSH_CHANGE_USER_CASHMONEY { CashMoney = s.Account.CP }); }
     void PushSGP(Session s) { Send(s, PacketProtocol.CS_PUSH_CHANGE_USER_SHINING_GAME_MONEY, new sCS_PUSH_CHANGE_USER_SHINING_GAME_MONEY { ShiningGameMoney = s.Account.SGP }); }
 
-    void PushArena(Session s)
+    // todayCount false: the client counts the game itself (CS_PUSH_PVP_RESULT)
+    void PushArena(Session s, bool todayCount = true)
     {
         Account a = s.Account;
         Send(s, PacketProtocol.CS_PUSH_CHANGE_ARENA_SCORE, new sCS_PUSH_CHANGE_ARENA_SCORE { ArenaPoint = a.ArenaPoint, ArenaMaxPoint = a.ArenaMaxPoint });
         Send(s, PacketProtocol.CS_PUSH_UPDATE_ARENA_RANKING, new sCS_PUSH_UPDATE_ARENA_RANKING { ArenaRank = Rank(a) });
-        Send(s, PacketProtocol.CS_PUSH_CHANGE_TODAY_ARENA_COUNT, new sCS_PUSH_CHANGE_TODAY_ARENA_COUNT { TodayArenaCount = a.TodayArenaCount });
+        if (todayCount)
+            Send(s, PacketProtocol.CS_PUSH_CHANGE_TODAY_ARENA_COUNT, new sCS_PUSH_CHANGE_TODAY_ARENA_COUNT { TodayArenaCount = a.TodayArenaCount });
+    }
+
+    void PayStoryReward(Session s, StoryTable.Row reward)
+    {
+        Account a = s.Account;
+        a.CP += reward.CP;
+        a.SGP += reward.SGP;
+        PushCP(s);
+        PushSGP(s);
+        if (reward.CardIdx == 0)
+            return;
+        bool added = Owned(a, reward.CardIdx) < Define.MAX_USER_HAS_SAME_CARD;
+        if (added)
+            a.Cards.Add(reward.CardIdx);
+        Send(s, PacketProtocol.CS_PUSH_ADD_CARD, new sCS_PUSH_ADD_CARD { bAdded = added, CardIndex = reward.CardIdx });
     }
 
     //---- accounts
+    // 0: unranked (the rival list sends Define.RANK_0_TEMP_NUMBER for that)
     long Rank(Account a)
     {
         if (a.ArenaPoint <= 0)
-            return Define.RANK_0_TEMP_NUMBER;
+            return 0;
         return 1 + _accountsByID.Values.Count(o => o.ArenaPoint > a.ArenaPoint);
     }
 
@@ -512,7 +531,10 @@ public class GameServer
                     if (chapter <= acc.ScenarioBit)
                         err = eGameError.ERR_SCENARIO_ALREADY_COMPLETED;
                     else
+                    {
                         acc.ScenarioBit = chapter;
+                        PayStoryReward(s, _story[chapter - 1]);
+                    }
                     Send(s, PacketProtocol.CS_SCENARIO_COMPLETE_RESULT, new sCS_SCENARIO_COMPLETE_RESULT { RetCode = err, ScenarioBit = chapter });
                     break;
                 }
@@ -702,7 +724,7 @@ public class GameServer
                         AddArenaResult(acc, point, earn);
                         if (earn > 0)
                             PushGP(s);
-                        PushArena(s);
+                        PushArena(s, false);
                         Send(s, PacketProtocol.CS_PUSH_PVP_RESULT, new sCS_PUSH_PVP_RESULT { PVPGameIndex = 0, PVPWinnerUserIndex = win ? acc.UserIndex : 0, EarnGameMoney = earn, EarnArenaPoint = point });
                         break;
                     }
@@ -917,7 +939,7 @@ public class GameServer
             res.Users[i].UserIndex = found[i].UserIndex;
             res.Users[i].NickName = Str(found[i].Nick, Define.MAX_NICKNAME_LENGTH);
             res.Users[i].HeroCardIndex = SelectedDeck(found[i]).Hero;
-            res.Users[i].Rank = found[i].ID == null ? Define.RANK_0_TEMP_NUMBER : (int)Rank(found[i]);
+            res.Users[i].Rank = found[i].ID == null || Rank(found[i]) == 0 ? Define.RANK_0_TEMP_NUMBER : (int)Rank(found[i]);
         }
         Send(s, PacketProtocol.CS_PVE_SEARCH_USER_RESULT, res);
     }
@@ -1054,7 +1076,7 @@ public class GameServer
             AddArenaResult(p.Account, point, earn);
             if (earn > 0)
                 PushGP(p);
-            PushArena(p);
+            PushArena(p, p == surrendered);
             if (p == surrendered)
                 Send(p, PacketProtocol.CS_ARENA_PVP_SURRENDER_RESULT, new sCS_ARENA_PVP_SURRENDER_RESULT { RetCode = eGameError.ERR_NO_ERROR });
             else
