@@ -226,9 +226,9 @@ public class BattleTests
 				else
 					Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_STORY_ALREAY_CLEAR_MSG), GameFixture.TextOf("rewardArenaPointText"));
 				Assert.Equal(Math.Min(i + 2, 3), User.GetStoryModeNum());
-				bool paid = i < 2;		// the first win of a chapter pays its reward, a replay nothing
-				Assert.True(game.StepUntil(() => User.cardList.Count == cards + (paid && data.GetStoryRewardCardIdx(chapter - 1) != 0 ? 1 : 0)));
-				Assert.Equal((cp + (paid ? data.GetStoryRewardCP(chapter - 1) : 0)) + " " + (sgp + (paid ? data.GetStoryRewardSGP(chapter - 1) : 0)), User.GetCP() + " " + User.GetSGP());
+				int paid = i < 2 ? 1 : 0;		// the first win of a chapter pays its reward, a replay nothing
+				Assert.True(game.StepUntil(() => User.cardList.Count == cards + paid * (data.GetStoryRewardCardIdx(chapter - 1) != 0 ? 1 : 0)));
+				Assert.Equal((cp + paid * data.GetStoryRewardCP(chapter - 1), sgp + paid * data.GetStoryRewardSGP(chapter - 1)), (User.GetCP(), User.GetSGP()));
 				game.Gesture("level 2");
 				Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
 				Engine.Step(0.1f);

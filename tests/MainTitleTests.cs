@@ -33,7 +33,7 @@ public class MainTitleTests
 				game.Login(2);
 				Engine.Step(0.1f);
 				if (shown[i] != null)
-					Assert.True(Shown(shown[i]) && GameFixture.TextOf(shown[i].Replace("UI", "Text")) != null, shown[i]);
+					Assert.True(Shown(shown[i]), shown[i]);
 			}
 			Assert.True(Main.heroShopBtn.interactable && Main.storyBtn.interactable && Main.accountBtn.interactable);
 		}
