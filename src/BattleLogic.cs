@@ -634,7 +634,7 @@ public class BattleLogic : MonoBehaviour {
     {
         PopViewing = false;
         popViewBG.SetActive(false);
-        Time.timeScale = 1f;
+        Time.timeScale = fastPlaying ? fastSpeed : 1f;
     }
 
     public bool GetPopViewing()
@@ -921,6 +921,7 @@ public class BattleLogic : MonoBehaviour {
         battleState = eBattleState.READY;
         SupportSkillUse();
 
+        roundCnt = turn;
         roundTextAni.SetActive(true);
         roundTextAni.GetComponentInChildren<Text>().text = "ROUND" + turn + "\nSUMMON PHASE";
 
@@ -2427,6 +2428,7 @@ public class BattleLogic : MonoBehaviour {
             return;
         }
         userReadyOk = true;
+        userReadyWaitingETime = 0;
         effUserReadyZone.gameObject.SetActive(true);
         userReadyBG.SetActive(true);
         EffReadyUnitShow(userList);

@@ -45,7 +45,7 @@ public class BattleUsingEnemyCardInfo : MonoBehaviour {
         }
         else if(cCardInfo.unitSkill != eUnitSkill.NONE)
         {
-            SkillText.text = cCardInfo.unitSkill.ToString();
+            SkillText.text = cBattleLogic.cLocalDesc.GetSkillName(cCardInfo.unitSkill);
             //Description
             SkillDescText.text = cBattleLogic.cLocalDesc.GetSkillDesc(cCardInfo.unitSkill);                      
         }

@@ -107,6 +107,8 @@ public class CardPackLogic : MonoBehaviour {
         if(msg.RetCode != 0)
         {
             Debug.Log(msg.RetCode.ToString());
+            waitingServer.SetActive(false);
+            bWaitingServer = false;
             return;
         }
 

@@ -161,7 +161,8 @@ public class HeroShopLogic : MonoBehaviour {
 	{
 		if (bError)
 		{
-			
+			waitingServer.SetActive (false);
+			bWaitingServer = false;
 			return;
 		}
 		

@@ -214,7 +214,7 @@ public class MainTitleLogic : MonoBehaviour
 		{
 			arenaPlayBtn.gameObject.SetActive(true);
 			arenaPlayRewardIConCP.gameObject.SetActive(true);
-			arenaPlayRewardCntText.text = cGameData.arenaPlayRewardCnt1.ToString();
+			arenaPlayRewardCntText.text = (cGameData.arenaPlayRewardCnt1 - cUserData.GetArenaPlayCnt()).ToString();
 			arenaPlayRewardText.text = cGameData.arenaPlayReward1.ToString();
 		}
 		else if (cUserData.GetArenaPlayCnt() < cGameData.arenaPlayRewardCnt2)
@@ -282,7 +282,7 @@ public class MainTitleLogic : MonoBehaviour
                 {
                     guidTalkForbidETime = 0;
                     guidTalkForbid = false;
-                    heroAni.GetComponent<HeroAniCon>().Init();
+                    if (heroAni) heroAni.GetComponent<HeroAniCon>().Init();
                 }
             }
 
@@ -523,7 +523,7 @@ public class MainTitleLogic : MonoBehaviour
 			return;
 		}
 
-		heroAni.GetComponent<HeroAniCon>().SetReAct();
+		if (heroAni) heroAni.GetComponent<HeroAniCon>().SetReAct();
 
 		talkBG.SetActive(true);
 		talkBG.GetComponent<AutoObjActive>().SetActiveFalseTime(3.0f);
@@ -596,12 +596,14 @@ public class MainTitleLogic : MonoBehaviour
 			Debug.Log("RecvWatchADEnd Error : " + err);
 			GuildTalkErrOSMSG(cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_DAILY_LIMIT_MSG));
 			cUserData.SetPvPPossibleState(true);
+			cUserData.adWaiting = 0.0f;
 		}
 		else if (err != eGameError.ERR_NO_ERROR)
 		{
 			Debug.Log("RecvWatchADEnd Error : " + err);
 			GuildTalkErrOSMSG(cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_FAIL_MSG));
 			cUserData.SetPvPPossibleState(true);
+			cUserData.adWaiting = 0.0f;
 		}
 		else
 		{
@@ -643,7 +645,7 @@ public class MainTitleLogic : MonoBehaviour
 			guidTalkForbidETime = 0;
 
 			cUserData.SetADWaiting(120.0f);
-			heroAni.GetComponent<HeroAniCon>().SetJoy(false);
+			if (heroAni) heroAni.GetComponent<HeroAniCon>().SetJoy(false);
 			systalkBG.SetActive(true);
 			systalkBG.GetComponent<AutoObjActive>().SetActiveFalseTime(guidTalkForbidTime);
 			sysText.text = cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_SUCCESS_MSG1) + preCashCnt.ToString() + " -> " + cUserData.GetCP().ToString() + cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_AD_SUCCESS_MSG2);
@@ -822,7 +824,7 @@ public class MainTitleLogic : MonoBehaviour
 			guidTalkForbid = true;
 			guidTalkForbidETime = 0;
 
-			heroAni.GetComponent<HeroAniCon>().SetJoy(false);
+			if (heroAni) heroAni.GetComponent<HeroAniCon>().SetJoy(false);
 			systalkBG.SetActive(true);
 			systalkBG.GetComponent<AutoObjActive>().SetActiveFalseTime(guidTalkForbidTime);
 			sysText.text = cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_CASH_BUY_SUCCESS_MSG1) + preCashCnt.ToString() + " -> " + cUserData.GetCP().ToString() + cLocalDesc.GetUIMsg(eUIMsg.MAINTITLE_CASH_BUY_SUCCESS_MSG2);
@@ -858,7 +860,7 @@ public class MainTitleLogic : MonoBehaviour
 		guidTalkForbid = true;
 		guidTalkForbidETime = 0;
 
-		heroAni.GetComponent<HeroAniCon>().SetPain(false);
+		if (heroAni) heroAni.GetComponent<HeroAniCon>().SetPain(false);
 		systalkBG.SetActive(true);
 		systalkBG.GetComponent<AutoObjActive>().SetActiveFalseTime(guidTalkForbidTime);
 		sysText.text = msg;

@@ -76,7 +76,7 @@ public class Net : MonoBehaviour
 				}
 				break;
 			}
-			if (packets[i].Protocol != (short)PacketProtocol.CS_PONG)
+			if (packets[i].Protocol != (short)PacketProtocol.CS_PONG && packets[i].Protocol != (short)PacketProtocol.CS_PING)
 				requestSending = false;
 			Dispatch(packets[i]);
 		}

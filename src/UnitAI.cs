@@ -230,12 +230,10 @@ public class UnitAI : MonoBehaviour{
 		GetComponentInChildren<UnitAnimation>().SetInit();
 		
 		// 사일런스 설정 시 스킬 보여주지 않고 패시브 이펙트 보여주지 않음.
-		if( eUnitSkill.VisionBane == unitSkill ){
-			return;
+		if( eUnitSkill.VisionBane != unitSkill ){
+			// 패시브 이펙트만 추가/제거.
+			GetComponentInChildren<UnitAnimation>().EffSkillActive();
 		}
-		
-		// 패시브 이펙트만 추가/제거.
-		GetComponentInChildren<UnitAnimation>().EffSkillActive();
 		
 		// 애니메이션 이미지 전장 이미지로 수정.
 		if( cCardInfo.ChrAni ){

@@ -580,7 +580,8 @@ public class UserData : MonoBehaviour{
 	}
 	
 	public int GetHeroWarModeLv(){
-		this.heroWarModeLv = PlayerPrefs.GetInt ("heroWarModeLv");
+		if (PlayerPrefs.HasKey ("heroWarModeLv"))
+			this.heroWarModeLv = PlayerPrefs.GetInt ("heroWarModeLv");
 		return this.heroWarModeLv;
 	}
 	
@@ -634,6 +635,7 @@ public class UserData : MonoBehaviour{
 		}
 
 		this.GP -= useCnt;
+		PlayerPrefs.SetInt ("GP", this.GP);
 
 		return true;
 	}

@@ -9,7 +9,7 @@ using Xunit;
 public class BattleTests
 {
 	const int Footman = 50100002, Soldier = 50100004, Veteran = 50100005, ArmorBaner = 50104002, ManaUpper = 50105003,
-		BigUnit = 50100008, Bolt = 50200001, Might = 50204002, ReturnToHell = 50203008;
+		ShadowStalker = 50103002, BigUnit = 50100008, Bolt = 50200001, Might = 50204002, ReturnToHell = 50203008;
 
 	static BattleLogic Battle => GameObject.FindGameObjectWithTag("GameController")?.GetComponent<BattleLogic>();
 	static UserData User => GameObject.FindGameObjectWithTag("God").GetComponent<UserData>();
@@ -270,7 +270,7 @@ public class BattleTests
 		{
 			game.Login(2);
 			Enter(game, "level 12", 12);
-			Assert.Equal("HERO WAR LV " + User.GetHeroWarModeLv(), GameFixture.TextOf("heroWarLvText"));
+			Assert.Equal("HERO WAR LV 1", GameFixture.TextOf("heroWarLvText"));
 			Assert.Equal(User.GetHeroWarSummonCardCost(), At(15).cCardInfo.Cost);
 			Assert.Equal(4, Battle.enemyCardInfoList.Count + Battle.enemyHandSlotList.FindAll(s => s.GetComponent<HandCard>().Card != null).Count);
 			int lv = User.GetHeroWarModeLv();
@@ -295,9 +295,9 @@ public class BattleTests
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
 			Mirror(game);
-			Battle.Mana = 8;
-			int[] cards = { Footman, Soldier, Veteran, ArmorBaner };
-			int[] places = { 1, 4, 5, 6 };
+			Battle.Mana = 10;
+			int[] cards = { Footman, Soldier, Veteran, ArmorBaner, ShadowStalker };
+			int[] places = { 1, 4, 5, 6, 3 };
 			for (int i = 0; i < cards.Length; i++)
 			{
 				Hand(0, cards[i]);
@@ -306,6 +306,7 @@ public class BattleTests
 			UnitAI guard = At(1), soldier = At(4), veteran = At(5), armorBaner = At(6);
 			Assert.Equal(new[] { 1, 1, 6 }, new[] { guard.unitAp, guard.unitDp, guard.unitHp });
 			Assert.Equal(4, armorBaner.unitAp);
+			Assert.Equal(At(3).cCardInfo.BattleCardImage, At(3).transform.FindChild("Ani").GetComponent<SpriteRenderer>().sprite);	// Vision Bane too
 
 			soldier.Damaged(veteran.gameObject);
 			Assert.Equal(new[] { 3, 0 }, new[] { soldier.unitHp, soldier.unitDp });

@@ -104,6 +104,12 @@ public class ShopTests
 		Engine.Run(3.1f);
 		Assert.Null(GameFixture.TextOf("errNotice"));
 		Assert.Empty(ShownCards());
+
+		User.SetFreePack(false);	// the daily pack taken elsewhere: the server refuses, the shop goes on
+		game.Gesture("CardPackShopPackInfo.PackBuyBtn");
+		Assert.True(game.StepUntil(() => !Shown("waitingServer")));
+		game.Gesture("CardPackShopPackInfo.PackDetailBtn");
+		Assert.True(Shown("packDetailPop"));
 	}
 
 	[Fact]
@@ -157,6 +163,8 @@ public class ShopTests
 	public void FirstHeroIsFreeThenBuyingWithGPOrCPAndNotEnoughMoney()
 	{
 		using GameFixture game = Open(BeforeHeroShop, 3);
+		game.Gesture("HeroShopLogic.HeroBuyBtn " + User.heroList.Single().GetComponent<CardInfo>().CardIdx + " false");
+		Assert.True(game.StepUntil(() => !Shown("waitingServer")));		// already owned: refused, the shop goes on
 		game.Gesture("HeroShopLogic.HeroBuyBtn 50902001 false");
 		Assert.True(game.StepUntil(() => Application.loadedLevel == 2));   // the tutorial's hero: back to the main title
 		Assert.Equal(1, User.GetTutoHeroSelectClear());
