@@ -101,8 +101,8 @@ public static partial class Scenes
 				int[] heroes = { MACHINA, ANGEL, DEVIL, ODIN, TIAMAT };
 				b.enemyFTurnSummonCard[b.heroPosNum] = Card(heroes[level - (int)eIngameScene.STORY_BASE - 1]);
 				eCardRace race = b.enemyFTurnSummonCard[b.heroPosNum].GetComponent<CardInfo>().cardRace;
-				b.userCardInfoList = Deck(30, c => c.cardType == eCardType.UNIT && c.Cost >= 1 && c.Cost <= 6);
-				b.enemyCardInfoList = Deck(30, c => c.cardType == eCardType.UNIT && c.Cost >= 1 && c.Cost <= 6
+				b.userCardInfoList = Deck(Define.MAX_DECK_CARD_COUNT, c => c.cardType == eCardType.UNIT && c.Cost >= 1 && c.Cost <= 6);
+				b.enemyCardInfoList = Deck(Define.MAX_DECK_CARD_COUNT, c => c.cardType == eCardType.UNIT && c.Cost >= 1 && c.Cost <= 6
 					&& (c.cardRace == race || c.cardRace == eCardRace.NORMAL));
 			}
 			foreach (ScenarioCinemaInfo cinema in new[] { intro, outro, finale })
@@ -127,7 +127,7 @@ public static partial class Scenes
 		GameObject enemyHero = Card(enemyHeroes[step]);
 		if (enemyHeroHp[step] > 0)
 		{
-			enemyHero = (GameObject)UnityEngine.Object.Instantiate(enemyHero);
+			enemyHero = UnityEngine.Object.Instantiate(enemyHero);
 			enemyHero.transform.parent = b.transform;
 			enemyHero.SetActive(false);
 			enemyHero.GetComponent<CardInfo>().Hp = enemyHeroHp[step];
@@ -199,7 +199,7 @@ public static partial class Scenes
 		hand.summonFinEff = summonFinEff;
 		hand.ActingEff.AddComponent<Text>();
 		Hide(hand.ActingEff, hand.disActingBG, hand.cardLock.gameObject, hand.disActingText.gameObject);
-		ShopPrefixFields(hand);
+		PrefixChildNames(hand);
 		return slot.Show();
 	}
 
@@ -246,8 +246,8 @@ public static partial class Scenes
 		GameObject root = New("ArenaLogic");
 		ArenaLogic arena = Add<ArenaLogic>(root, "tutoHero");
 		arena.tutoHero = Card(MACHINA);
-		arena.tutoDeck = Deck(30, c => Plain(c) && c.Cost >= 1 && c.Cost <= 3);
-		for (int i = 0; i < 5; i++)
+		arena.tutoDeck = Deck(Define.MAX_DECK_CARD_COUNT, c => Plain(c) && c.Cost >= 1 && c.Cost <= 3);
+		for (int i = 0; i < Define.MAX_ARENA_USER_SEARCH_COUNT; i++)
 		{
 			GameObject btn = New("enemyBtn" + i, root);
 			btn.AddComponent<Image>();

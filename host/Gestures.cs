@@ -28,8 +28,9 @@ public static class Gestures
 			BattleLogic battle = (BattleLogic)Find("BattleLogic");
 			if (battle == null)
 				return "no active BattleLogic";
-			int[] hp = Array.ConvertAll(rest.Split(' '), int.Parse);
-			battle.CheckSummon(battle.userHandSlotList[hp[0]], hp[1] < 10 ? battle.userList[hp[1]] : battle.enemyList[hp[1] - 10]);
+			int[] handPos = Array.ConvertAll(rest.Split(' '), int.Parse);
+			battle.CheckSummon(battle.userHandSlotList[handPos[0]], handPos[1] < Define.MAX_BATTLEGROUND_POSITION
+				? battle.userList[handPos[1]] : battle.enemyList[handPos[1] - Define.MAX_BATTLEGROUND_POSITION]);
 			return null;
 		}
 		int dot = words[0].IndexOf('.');

@@ -1,6 +1,5 @@
 // Builds each scene's objects in code, as the Unity scene files would hold them (those files are not written).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -20,20 +19,21 @@ public static partial class Scenes
 		prefabs.SetActive(false);
 		UnityEngine.Object.DontDestroyOnLoad(prefabs);
 		BuildGod();
-		Build(0);
+		Build((int)eIngameScene.LOGIN);
 	}
 
 	public static void Build(int level)
 	{
 		switch (level)
 		{
-		case 0: BuildLogin(); break;
-		case 1: BuildCardPackShop(); break;
-		case 2: BuildMainTitle(); break;
-		case 3: BuildHeroShop(); break;
-		case 4: BuildDeckEdit(); break;
-		case 9: BuildArena(); break;
-		case >= 5 and <= 8 or >= 10 and <= 13 or >= 16 and <= 20: BuildBattle(level); break;
+		case (int)eIngameScene.LOGIN: BuildLogin(); break;
+		case (int)eIngameScene.CARDPACK_SHOP: BuildCardPackShop(); break;
+		case (int)eIngameScene.MAIN_HOME: BuildMainTitle(); break;
+		case (int)eIngameScene.HERO_SHOP: BuildHeroShop(); break;
+		case (int)eIngameScene.DECK_EDIT: BuildDeckEdit(); break;
+		case (int)eIngameScene.ARENA: BuildArena(); break;
+		case >= (int)eIngameScene.TUTORIAL_1 and <= (int)eIngameScene.TUTORIAL_4 or >= (int)eIngameScene.ARENA_READY and <= (int)eIngameScene.MIRROR
+			or > (int)eIngameScene.STORY_BASE and <= (int)eIngameScene.STORY_BASE + 5: BuildBattle(level); break;
 		default: Debug.Log("scene " + level + " is not built"); break;
 		}
 	}

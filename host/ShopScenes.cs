@@ -38,7 +38,7 @@ public static partial class Scenes
 		GameObject pack = New("Pack1", root);
 		CardPackShopPackInfo packInfo = Add<CardPackShopPackInfo>(pack);
 		packInfo.packIdx = 1;
-		ShopPrefixFields(packInfo);
+		PrefixChildNames(packInfo);
 		pack.Show();
 	}
 
@@ -64,7 +64,7 @@ public static partial class Scenes
 			info.heroIamge = hero.Image;
 			Fill(info);
 			Hide(info.heroGetText);
-			ShopPrefixFields(info);
+			PrefixChildNames(info);
 			slot.Show();
 		}
 	}
@@ -78,7 +78,7 @@ public static partial class Scenes
 	}
 
 	// Names the filled children after their owner ("Hero50901001 priceText"), so the printed lines tell them apart.
-	static void ShopPrefixFields(Component owner)
+	static void PrefixChildNames(Component owner)
 	{
 		foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{

@@ -327,7 +327,7 @@ public class EditDeckLogic : MonoBehaviour {
 		if (CheckTuto ()) {
 			cUserData.TutoCardEditClear ();
 		}
-		Application.LoadLevel (2);
+		Application.LoadLevel ((int)eIngameScene.MAIN_HOME);
 	}
 
 	//덱1, 덱2 선택 (0, 1) : 선택한 덱이 플레이 덱이 된다

@@ -85,7 +85,7 @@ public class Net : MonoBehaviour
 		if (pvpReadySending && Application.loadedLevel == (int)eIngameScene.PVP_BATTLE)
 		{
 			pvpReadySending = false;
-			SendPacket((short)PacketProtocol.CS_NOTICE_PVP_READY_TO_START, false);
+			SendPacket(PacketProtocol.CS_NOTICE_PVP_READY_TO_START, false);
 		}
 	}
 
@@ -151,7 +151,7 @@ public class Net : MonoBehaviour
 		{
 		//---- login
 		case PacketProtocol.CS_PING:
-			SendPacket((short)PacketProtocol.CS_PONG, false);
+			SendPacket(PacketProtocol.CS_PONG, false);
 			break;
 		case PacketProtocol.CS_CLIENT_VERSION_CHECK_RESULT:
 			Object.FindObjectOfType<LoginLogic>().NET_CS_CLIENT_VERSION_CHECK_RESULT(Body<sCS_CLIENT_VERSION_CHECK_RESULT>(packet));
