@@ -311,15 +311,15 @@ public class GameServer
     // a 1 mana card), then the cheapest.
     int[] StarterDeckCards()
     {
-        List<int> byCost = _packCards.OrderBy(c => GradeOrder(_cards[c].cardGrade)).ThenBy(c => _cards[c].Cost).ThenBy(c => c).ToList();
+        List<int> byGradeThenCost = _packCards.OrderBy(c => GradeOrder(_cards[c].cardGrade)).ThenBy(c => _cards[c].Cost).ThenBy(c => c).ToList();
         List<int> picked = new List<int>();
         for (int cost = 0; cost <= 8; cost++)
         {
-            int found = byCost.FirstOrDefault(c => _cards[c].Cost == cost);
+            int found = byGradeThenCost.FirstOrDefault(c => _cards[c].Cost == cost);
             if (found != 0)
                 picked.Add(found);
         }
-        foreach (int c in byCost)
+        foreach (int c in byGradeThenCost)
         {
             if (picked.Count * Define.MAX_USER_HAS_SAME_CARD >= Define.MAX_DECK_CARD_COUNT)
                 break;
@@ -475,8 +475,7 @@ public class GameServer
                 {
                     sCS_LOGIN_REQUEST req = ByteUtil.FromBytes<sCS_LOGIN_REQUEST>(p.Body);
                     Account a;
-                    string pw = Str(req.UserPW);
-                    if (!_accountsByID.TryGetValue(Str(req.UserID), out a) || (a.Password.Length > 0 && a.Password != pw))
+                    if (!_accountsByID.TryGetValue(Str(req.UserID), out a) || (a.Password.Length > 0 && a.Password != Str(req.UserPW)))
                     {
                         Send(s, PacketProtocol.CS_LOGIN_RESULT, new sCS_LOGIN_RESULT { RetCode = eGameError.ERR_LOGIN_FAIL });
                         return;
@@ -704,10 +703,9 @@ public class GameServer
                     Game g = s.Game;
                     if (g == null || g.Index != req.PVPGameIndex || !g.SceneStarted)
                         break;
-                    int slot = g.Slot(s);
                     if (!g.SceneEnd[0] && !g.SceneEnd[1])
                         g.FirstSceneEnd = DateTime.UtcNow;
-                    g.SceneEnd[slot] = true;
+                    g.SceneEnd[g.Slot(s)] = true;
                     if (g.SceneEnd[0] && g.SceneEnd[1])
                         StartTurn(g, g.Turn + 1);
                     break;
@@ -997,8 +995,8 @@ public class GameServer
     }
 
     // The search ran out. The rule: if some player was offered the match during it (and declined, was busy or let the
-    // offer run out), the requester plays the last one's deck against the AI (PvE fallback, 66); if nobody could be
-    // offered, the requester is told that nobody was found (25 ERR_PVP_MATCHING_TIME_OVER).
+    // offer run out), the requester plays the last one's deck against the AI (CS_PUSH_PVP_MATCHING_INFO_PVE_MODE); if
+    // nobody could be offered, the requester is told that nobody was found (ERR_PVP_MATCHING_TIME_OVER).
     void MatchingTimeOver(Session s)
     {
         StopSearch(s);
