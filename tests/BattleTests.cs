@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The battles against the AI (arena, tutorial, story, practice) played from the start against the server stand-in,
 // then the rules the battle rests on. Battles run on frames of 0.1 s simulated time.
 public class BattleTests
 {
-	const int Footman = 50100002, Soldier = 50100004, Veteran = 50100005, ArmorBaner = 50104002, ManaUpper = 50105003,
-		ShadowStalker = 50103002, BigUnit = 50100008, Bolt = 50200001, Might = 50204002, ReturnToHell = 50203008;
+	const int Footman = 50100002, Mercenary = 50100004, Veteran = 50100005, Shieldbreaker = 50104002, ManaWyrmling = 50105003,
+		ShadowStalker = 50103002, Champion = 50100008, FireBolt = 50200001, BattleCry = 50204002, ReturnToHell = 50203008;
 
 	static BattleLogic Battle => GameObject.FindGameObjectWithTag("GameController")?.GetComponent<BattleLogic>();
 	static UserData User => GameObject.FindGameObjectWithTag("God").GetComponent<UserData>();
@@ -41,7 +40,7 @@ public class BattleTests
 
 	static UnitAI At(int p)
 	{
-		GameObject unit = (p < 10 ? Battle.userList[p] : Battle.enemyList[p - 10]).GetComponent<BattlePosInfo>().cardSummonInfo;
+		GameObject unit = (p < Define.MAX_BATTLEGROUND_POSITION ? Battle.userList[p] : Battle.enemyList[p - Define.MAX_BATTLEGROUND_POSITION]).GetComponent<BattlePosInfo>().cardSummonInfo;
 		return unit ? unit.GetComponent<UnitAI>() : null;
 	}
 
@@ -71,7 +70,7 @@ public class BattleTests
 	// Mirror battle with an enemy that has no cards: only what the test plays happens.
 	static void Mirror(GameFixture game)
 	{
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 		game.Gesture("level 13");
 		Assert.True(game.StepUntil(() => Battle != null));
 		Engine.Step(0.1f);
@@ -91,7 +90,7 @@ public class BattleTests
 	{
 		using (var game = new GameFixture(AllButArena))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			game.Gesture("level 9");
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
 			Assert.Equal(Desc.GetUIMsg(eUIMsg.ARENA_ARENASEASON_NAME1_TUTO_MSG), GameFixture.TextOf("enemyNameText0"));
@@ -101,9 +100,9 @@ public class BattleTests
 			Assert.Null(GameFixture.TextOf("arenaSeasonTitleText"));
 
 			int gp = User.GetGP();
-			Enter(game, "ArenaLogic.EnemyBtn 2", 10);
+			Enter(game, "ArenaLogic.EnemyBtn 2", (int)eIngameScene.ARENA_READY);
 			Assert.Equal(50901001, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo.CardIdx);
-			Assert.Equal(30, Battle.enemyCardInfoList.Count + Battle.enemyHandSlotList.FindAll(s => s.GetComponent<HandCard>().Card != null).Count);
+			Assert.Equal(Define.MAX_DECK_CARD_COUNT, Battle.enemyCardInfoList.Count + Battle.enemyHandSlotList.FindAll(s => s.GetComponent<HandCard>().Card != null).Count);
 			Down(Battle.enemyHero);
 			Assert.True(Run(() => GameFixture.TextOf("gameoverText") != null, 10));
 			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_GAME_WIN_MSG), GameFixture.TextOf("gameoverText"));
@@ -115,7 +114,7 @@ public class BattleTests
 			game.Gesture("level 9");
 			Assert.True(game.StepUntil(() => Gestures.Find("ArenaLogic") != null));
 			game.Gesture("ArenaLogic.BtnExit");
-			Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
+			Assert.True(game.StepUntil(() => Application.loadedLevel == (int)eIngameScene.MAIN_HOME));
 		}
 	}
 
@@ -124,15 +123,15 @@ public class BattleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			game.Gesture("level 9");
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
 			Assert.Equal("Rival1", GameFixture.TextOf("enemyNameText0"));
 			Assert.Equal(Desc.GetUIMsg(eUIMsg.ARENA_ARENASEASON_NOT_RANK_MSG), GameFixture.TextOf("arenaRankText"));
 			int gp = User.GetGP();
-			Enter(game, "ArenaLogic.EnemyBtn 0", 10);
+			Enter(game, "ArenaLogic.EnemyBtn 0", (int)eIngameScene.ARENA_READY);
 			Assert.Equal(User.enemyHero, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo.gameObject);
-			Assert.Equal(30, User.enemyDeckList.Count);
+			Assert.Equal(Define.MAX_DECK_CARD_COUNT, User.enemyDeckList.Count);
 
 			game.Gesture("BattleLogic.BtnAuto");
 			Assert.True(Run(() => Battle.battleState == BattleLogic.eBattleState.NONE, 1500));
@@ -141,11 +140,11 @@ public class BattleTests
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("rewardGPText") != null));
 			Assert.Equal(Desc.GetUIMsg(won ? eUIMsg.BATTLE_GAME_WIN_MSG : eUIMsg.BATTLE_GAME_LOSE_MSG), GameFixture.TextOf("gameoverText"));
 			Assert.Equal(won ? "30" : "0", GameFixture.TextOf("rewardGPText"));
-			Assert.Equal(gp + (won ? 30 : 0), User.GetGP());
+			Assert.Equal(gp + (won ? Define.ARENA_PVE_PLAY_GP_PER_GAME : 0), User.GetGP());
 
 			game.Gesture("level 9");
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
-			Enter(game, "ArenaLogic.EnemyBtn 3", 10);
+			Enter(game, "ArenaLogic.EnemyBtn 3", (int)eIngameScene.ARENA_READY);
 			game.Gesture("BattleLogic.BtnSurender");
 			Assert.Equal(Desc.GetUIMsg(eUIMsg.BATTLE_SURRENDER_BOX_MSG), GameFixture.TextOf("surenderBoxText"));
 			game.Gesture("BattleLogic.BtnSurenderOK");
@@ -164,9 +163,9 @@ public class BattleTests
 			foreach (GameObject hero in new[] { Battle.hero, Battle.enemyHero })		// the summon animation's end shows the stats
 				Assert.Equal(hero.GetComponent<UnitAI>().unitHp.ToString(), hero.GetComponent<UnitAI>().HPPt.text);
 			Hand(0, Footman);
-			Hand(1, BigUnit);
-			Hand(2, Might);
-			Hand(3, Bolt);
+			Hand(1, Champion);
+			Hand(2, BattleCry);
+			Hand(3, FireBolt);
 			Summon(1, 4);
 			Assert.Null(At(4));
 			Summon(0, 3);
@@ -200,7 +199,7 @@ public class BattleTests
 	{
 		using (var game = new GameFixture(AllButArena))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			int[] chapters = { 1, 2, 1 };
 			for (int i = 0; i < chapters.Length; i++)
 			{
@@ -210,7 +209,7 @@ public class BattleTests
 				game.Gesture("MainTitleLogic.BtnStoryDetailClick " + chapter);
 				HashSet<string> talks = new HashSet<string>();
 				game.Gesture("MainTitleLogic.BtnStoryStart");
-				Assert.True(game.StepUntil(() => Application.loadedLevel == 15 + chapter && Battle != null));
+				Assert.True(game.StepUntil(() => Application.loadedLevel == (int)eIngameScene.STORY_BASE + chapter && Battle != null));
 				Assert.True(Run(() => talks.Add(Battle.enemyTalkText.text) | Tap() && Battle.IsReadyState(), 60));
 				Assert.Contains(Desc.GetScenarioTalk(50101 + 1000 * chapter), talks);
 				Down(Battle.enemyHero);
@@ -230,7 +229,7 @@ public class BattleTests
 				Assert.True(game.StepUntil(() => User.cardList.Count == cards + paid * (data.GetStoryRewardCardIdx(chapter - 1) != 0 ? 1 : 0)));
 				Assert.Equal((cp + paid * data.GetStoryRewardCP(chapter - 1), sgp + paid * data.GetStoryRewardSGP(chapter - 1)), (User.GetCP(), User.GetSGP()));
 				game.Gesture("level 2");
-				Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
+				Assert.True(game.StepUntil(() => Application.loadedLevel == (int)eIngameScene.MAIN_HOME));
 				Engine.Step(0.1f);
 				game.Gesture("MainTitleLogic.BtnStoryClick");
 				Assert.Equal(i > 0, GameObject.FindGameObjectWithTag("MainTitleController").GetComponent<MainTitleLogic>().chapterBtnList[2].interactable);
@@ -244,9 +243,9 @@ public class BattleTests
 	{
 		using (var game = new GameFixture())
 		{
-			game.Login(5);
+			game.Login((int)eIngameScene.TUTORIAL_1);
 			HashSet<string> talks = new HashSet<string>();
-			for (int level = 5; level <= 8; level++)
+			for (int level = (int)eIngameScene.TUTORIAL_1; level <= (int)eIngameScene.TUTORIAL_4; level++)
 			{
 				Assert.True(Run(() => Battle != null, 1));
 				Engine.Step(0.1f);
@@ -255,8 +254,8 @@ public class BattleTests
 					| Tap() && Application.loadedLevel != level, 300), "scene " + level);
 				string all = string.Join("|", talks);
 				Assert.Contains(Desc.GetScenarioTalk(40101 + 1000 * level), all);
-				Assert.Contains(Desc.GetScenarioTalk(level == 8 ? 41040 : 40202 + 1000 * level), all);
-				Assert.Equal(level == 8 ? 2 : level + 1, Application.loadedLevel);
+				Assert.Contains(Desc.GetScenarioTalk(level == (int)eIngameScene.TUTORIAL_4 ? 41040 : 40202 + 1000 * level), all);
+				Assert.Equal(level == (int)eIngameScene.TUTORIAL_4 ? (int)eIngameScene.MAIN_HOME : level + 1, Application.loadedLevel);
 			}
 			Assert.Contains(Desc.GetTextBoxMsg(eTextBoxMsg.TUTO_LAST_MSG), string.Join("|", talks));
 			Assert.True(Run(() => PlayerPrefs.GetInt("TutoClear") == 1, 1));
@@ -268,8 +267,8 @@ public class BattleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
-			Enter(game, "level 12", 12);
+			game.Login((int)eIngameScene.MAIN_HOME);
+			Enter(game, "level 12", (int)eIngameScene.HERO_WAR);
 			Assert.Equal("HERO WAR LV 1", GameFixture.TextOf("heroWarLvText"));
 			Assert.Equal(User.GetHeroWarSummonCardCost(), At(15).cCardInfo.Cost);
 			Assert.Equal(4, Battle.enemyCardInfoList.Count + Battle.enemyHandSlotList.FindAll(s => s.GetComponent<HandCard>().Card != null).Count);
@@ -280,7 +279,7 @@ public class BattleTests
 			Assert.True(Battle.nextStageBtn.IsActive());
 			Assert.Equal(lv + 1, PlayerPrefs.GetInt("heroWarModeLv"));
 
-			Enter(game, "level 13", 13);
+			Enter(game, "level 13", (int)eIngameScene.MIRROR);
 			Assert.Equal(Battle.hero.GetComponent<UnitAI>().cCardInfo, Battle.enemyHero.GetComponent<UnitAI>().cCardInfo);
 			game.Gesture("BattleLogic.BtnSurender");
 			game.Gesture("BattleLogic.BtnSurenderOK");
@@ -296,32 +295,32 @@ public class BattleTests
 		{
 			Mirror(game);
 			Battle.Mana = 10;
-			int[] cards = { Footman, Soldier, Veteran, ArmorBaner, ShadowStalker };
+			int[] cards = { Footman, Mercenary, Veteran, Shieldbreaker, ShadowStalker };
 			int[] places = { 1, 4, 5, 6, 3 };
 			for (int i = 0; i < cards.Length; i++)
 			{
 				Hand(0, cards[i]);
 				Summon(0, places[i]);
 			}
-			UnitAI guard = At(1), soldier = At(4), veteran = At(5), armorBaner = At(6);
-			Assert.Equal(new[] { 1, 1, 6 }, new[] { guard.unitAp, guard.unitDp, guard.unitHp });
-			Assert.Equal(4, armorBaner.unitAp);
-			Assert.Equal(At(3).cCardInfo.BattleCardImage, At(3).transform.FindChild("Ani").GetComponent<SpriteRenderer>().sprite);	// Vision Bane too
+			UnitAI footman = At(1), mercenary = At(4), veteran = At(5), shieldbreaker = At(6);
+			Assert.Equal(new[] { 1, 1, 6 }, new[] { footman.unitAp, footman.unitDp, footman.unitHp });
+			Assert.Equal(4, shieldbreaker.unitAp);
+			Assert.Equal(At(3).cCardInfo.BattleCardImage, At(3).transform.FindChild("Ani").GetComponent<SpriteRenderer>().sprite);	// the Vision Bane unit shows its battle image too
 
-			soldier.Damaged(veteran.gameObject);
-			Assert.Equal(new[] { 3, 0 }, new[] { soldier.unitHp, soldier.unitDp });
-			armorBaner.SetDisSummonPenalty();
-			guard.Damaged(armorBaner.gameObject);
-			Assert.Equal(2, guard.unitHp);
+			mercenary.Damaged(veteran.gameObject);
+			Assert.Equal(new[] { 3, 0 }, new[] { mercenary.unitHp, mercenary.unitDp });
+			shieldbreaker.SetDisSummonPenalty();
+			footman.Damaged(shieldbreaker.gameObject);
+			Assert.Equal(2, footman.unitHp);
 			veteran.SetDisSummonPenalty();
-			soldier.Damaged(veteran.gameObject);
-			Assert.True(soldier.CheckDead());
+			mercenary.Damaged(veteran.gameObject);
+			Assert.True(mercenary.CheckDead());
 			Assert.True(Run(() => !Battle.userList[4].GetComponent<BattlePosInfo>().bUsingPos, 1.5f));
-			Assert.False(soldier);
+			Assert.False(mercenary);
 		}
 	}
 
-	// Several fixed steps in one frame used to let the bullet strike on each before it was destroyed.
+	// A frame of several fixed steps: the bullet strikes once, then is destroyed.
 	[Fact]
 	public void ARangedHerosBulletHitsOnce()
 	{
@@ -394,7 +393,7 @@ public class BattleTests
 			NextRound();
 			Engine.Step(0.1f);
 			Assert.Equal("2/2", GameFixture.TextOf("ManaText"));
-			Hand(0, ManaUpper);
+			Hand(0, ManaWyrmling);
 			Summon(0, 9);
 			NextRound();
 			Engine.Step(0.1f);

@@ -15,10 +15,10 @@ public class DeckEditTests
 	static GameFixture Open(string[] tutorialSteps = null)
 	{
 		GameFixture game = new GameFixture(tutorialSteps ?? GameFixture.AllTutorials);
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 		game.Gesture("level 4");
 		Engine.Step(1f / 35);
-		Assert.Equal(4, Application.loadedLevel);
+		Assert.Equal((int)eIngameScene.DECK_EDIT, Application.loadedLevel);
 		return game;
 	}
 
@@ -68,7 +68,7 @@ public class DeckEditTests
 	static void RestartAndLogin(GameFixture game)
 	{
 		game.Restart();
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 	}
 
 	[Fact]
@@ -129,7 +129,7 @@ public class DeckEditTests
 	public void TheDecksHeroIsChosenAmongTheOwnedHeroesAndSaved()
 	{
 		using GameFixture game = new GameFixture(GameFixture.AllTutorials);
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 		int second = Cards.allHeroCardList.Select(h => h.GetComponent<CardInfo>().CardIdx).First(h => User.GetHero(h) == null);
 		game.Gesture("level 3");
 		Engine.Step(1f / 35);
@@ -192,7 +192,7 @@ public class DeckEditTests
 		for (int n = 0; n < 2; n++)
 		{
 			int made = Unowned(eCardGrade.NORMAL, 2).CardIdx;
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < Define.MAX_USER_HAS_SAME_CARD; i++)
 				Create(game, made);
 		}
 
@@ -298,7 +298,7 @@ public class DeckEditTests
 	public void TutorialTakesACardOutPutsOneInAndLeavingReturnsToTheMainTitle()
 	{
 		using GameFixture game = new GameFixture(BeforeDeckEdit);
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 		Assert.True(game.StepUntil(() => GameObject.Find("editDeckTutoUI") != null));
 		game.Gesture("level 4");
 		Engine.Step(1f / 35);
@@ -314,7 +314,7 @@ public class DeckEditTests
 
 		game.Gesture("EditDeckLogic.BtnExit");
 		Engine.Step(1f / 35);
-		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal((int)eIngameScene.MAIN_HOME, Application.loadedLevel);
 		Assert.True(game.StepUntil(() => GameObject.Find("arenaTutoUI") != null));
 	}
 }

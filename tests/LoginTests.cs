@@ -10,15 +10,15 @@ public class LoginTests
 	{
 		using (var game = new GameFixture())
 		{
-			game.Login(5);
+			game.Login((int)eIngameScene.TUTORIAL_1);
 			string id = PlayerPrefs.GetString("ID");
 			Assert.Equal(Define.MAX_ID_LENGTH, id.Length);
-			Assert.Equal(30, User.decklist[0].deckList.Count);
+			Assert.Equal(Define.MAX_DECK_CARD_COUNT, User.decklist[0].deckList.Count);
 			long userIdx = User.userIdx;
 
 			PlayerPrefs.SetInt("TutoClear", 1);
 			game.Restart();
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			Assert.Equal(id, User.ID);
 			Assert.Equal(userIdx, User.userIdx);
 		}
@@ -33,7 +33,7 @@ public class LoginTests
 			game.Gesture("LoginLogic.LogicBtnClick false");
 			Assert.True(game.StepUntil(() => GameFixture.TextOf("noticeText").StartsWith("2.0.0")));
 			Assert.Contains("new version", GameFixture.TextOf("noticeText"));
-			Assert.Equal(0, Application.loadedLevel);
+			Assert.Equal((int)eIngameScene.LOGIN, Application.loadedLevel);
 		}
 	}
 
@@ -42,7 +42,7 @@ public class LoginTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			string id = User.ID;
 			game.Gesture("MainTitleLogic.PassWordInputText secret");
 			game.Gesture("MainTitleLogic.BtnPassWordInputDone");
@@ -63,7 +63,7 @@ public class LoginTests
 			game.Gesture("LoginLogic.PWText secret");
 			game.Gesture("LoginLogic.EndPWInputField");
 			game.Gesture("LoginLogic.LogicBtnClick true");
-			Assert.True(game.StepUntil(() => Application.loadedLevel == 2));
+			Assert.True(game.StepUntil(() => Application.loadedLevel == (int)eIngameScene.MAIN_HOME));
 			Assert.Equal(id, PlayerPrefs.GetString("ID"));
 			Assert.Equal("secret", PlayerPrefs.GetString("PASS"));
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class MainTitleTests
@@ -13,7 +12,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(new[] { "TutoClear" }))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			Assert.False(Main.shopBtn.interactable);
 			Assert.True(game.StepUntil(() => Shown("nickUI"), 60));
 			string suggested = GameFixture.TextOf("nickPreText");
@@ -30,7 +29,7 @@ public class MainTitleTests
 			{
 				PlayerPrefs.SetInt(steps[i], 1);
 				game.Restart();
-				game.Login(2);
+				game.Login((int)eIngameScene.MAIN_HOME);
 				Engine.Step(0.1f);
 				if (shown[i] != null)
 					Assert.True(Shown(shown[i]), shown[i]);
@@ -44,7 +43,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			Engine.Step(0.1f);
 			Assert.Equal(User.GetGP().ToString(), GameFixture.TextOf("gpText"));
 			Assert.Equal(User.GetSGP().ToString(), GameFixture.TextOf("sgpText"));
@@ -68,7 +67,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			game.Gesture("MainTitleLogic.BtnStoryClick");
 			Assert.True(Main.chapterBtnList[0].interactable);
 			Assert.False(Main.chapterBtnList[1].interactable);
@@ -88,7 +87,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			game.Gesture("MainTitleLogic.BtnAccount");
 			game.Gesture("MainTitleLogic.PassWordInputText abc");
 			game.Gesture("MainTitleLogic.BtnPassWordInputDone");
@@ -108,7 +107,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			int before = User.GetCP();
 			game.Gesture("MainTitleLogic.BtnWatchAD");
 			Assert.True(game.StepUntil(() => User.GetCP() > before && GameFixture.TextOf("sysText").Contains(before + " -> " + User.GetCP())));
@@ -129,7 +128,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			int cp = User.GetCP();
 			game.Gesture("MainTitleLogic.BtnCashCanvas");
 			game.Gesture("MainTitleLogic.BtnBuy100Cri");
@@ -143,7 +142,7 @@ public class MainTitleTests
 			PlayerPrefs.SetString("KETO", "token-of-an-earlier-run");
 			PlayerPrefs.SetString("POUD", "100_cristal");
 			game.Restart();
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			Assert.True(game.StepUntil(() => PlayerPrefs.GetString("KETO") == ""));
 			Assert.Equal("The purchase failed.", GameFixture.TextOf("sysText"));
 			Assert.Equal(cp, User.GetCP());
@@ -155,7 +154,7 @@ public class MainTitleTests
 	{
 		using (var game = new GameFixture(GameFixture.AllTutorials))
 		{
-			game.Login(2);
+			game.Login((int)eIngameScene.MAIN_HOME);
 			Input.PressKey(KeyCode.Escape);
 			Engine.Step(0.03f);
 			Assert.True(Shown("exitCanvas"));

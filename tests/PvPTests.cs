@@ -26,7 +26,7 @@ public class PvPTests
 		public int Hero;
 		public int[] Deck;
 
-		// Makes an account (6; the server logs it in), names it and reports it ready for offers (60).
+		// Makes an account (the server logs it in), names it and reports it ready for offers.
 		public Raw(int port, string nick)
 		{
 			socket.OnPacketReceivedCallback = p => inbox.Add(p);
@@ -90,7 +90,7 @@ public class PvPTests
 	static List<(long, PacketProtocol)> Log(GameFixture game)
 	{
 		List<(long, PacketProtocol)> log = new List<(long, PacketProtocol)>();
-		game.Server.Received = (user, id) => { lock (log) log.Add((user, (PacketProtocol)(short)id)); };
+		game.Server.Received = (user, id) => { lock (log) log.Add((user, (PacketProtocol)id)); };
 		return log;
 	}
 
@@ -103,7 +103,7 @@ public class PvPTests
 	// The in-process player, logged in, in the arena with its rivals shown.
 	static void Arena(GameFixture game)
 	{
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 		game.Gesture("level 9");
 		Assert.True(game.StepUntil(() => GameFixture.TextOf("enemyNameText4") != null));
 	}
@@ -192,7 +192,7 @@ public class PvPTests
 
 				// the offer crosses the player's way into the shop: it is declined there without a box
 				game.Gesture("level 1");
-				Assert.Equal(1, Application.loadedLevel);
+				Assert.Equal((int)eIngameScene.CARDPACK_SHOP, Application.loadedLevel);
 				lock (log) log.Clear();
 				a.Send(PacketProtocol.CS_NOTICE_PVP_WAIT_CANCEL);
 				a.Send(PacketProtocol.CS_PVP_MATCHING_REQUEST);

@@ -15,7 +15,7 @@ public class ShopTests
 	static GameFixture Open(string[] tutorialSteps, int level)
 	{
 		GameFixture game = new GameFixture(tutorialSteps);
-		game.Login(2);
+		game.Login((int)eIngameScene.MAIN_HOME);
 		game.Gesture("level " + level);
 		Engine.Step(1f / 35);
 		Assert.Equal(level, Application.loadedLevel);
@@ -43,7 +43,7 @@ public class ShopTests
 	[Fact]
 	public void FirstPackIsTheTutorialsFreePackWithNewRareAndOverTheLimitMarks()
 	{
-		using GameFixture game = Open(BeforeCardPack, 1);
+		using GameFixture game = Open(BeforeCardPack, (int)eIngameScene.CARDPACK_SHOP);
 		Assert.Equal("Free", GameFixture.TextOf("Pack1 priceText"));
 		int superRare = Unowned(eCardGrade.SRARE), normal = Unowned(eCardGrade.NORMAL);
 		int full = User.cardList.Select(c => c.GetComponent<CardInfo>())
@@ -65,7 +65,7 @@ public class ShopTests
 
 		game.Gesture("CardPackLogic.GetCardBtn");
 		Engine.Step(1f / 35);
-		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal((int)eIngameScene.MAIN_HOME, Application.loadedLevel);
 		Assert.Equal(1, User.GetTutoCardPackClear());
 		Assert.Empty(ShownCards());
 	}
@@ -73,7 +73,7 @@ public class ShopTests
 	[Fact]
 	public void DailyFreeCardThenPaidPackThenNotEnoughCP()
 	{
-		using GameFixture game = Open(BeforeCardPack, 1);
+		using GameFixture game = Open(BeforeCardPack, (int)eIngameScene.CARDPACK_SHOP);
 		game.Gesture("CardPackShopPackInfo.PackBuyBtn");
 		Assert.True(game.StepUntil(() => Shown("getCardPop")));
 		game.Gesture("CardPackLogic.GetCardBtn");
@@ -94,7 +94,7 @@ public class ShopTests
 		Assert.Equal("300", GameFixture.TextOf("Pack1 priceText"));
 		game.Gesture("CardPackShopPackInfo.PackBuyBtn");
 		Assert.True(game.StepUntil(() => Shown("getCardPop")));
-		Assert.Equal(5, ShownCards().Length);
+		Assert.Equal(Define.MAX_CARD_COUNT_PER_BOOSTER_PACK, ShownCards().Length);
 		Assert.True(game.StepUntil(() => GameFixture.TextOf("cpText") == "0"));
 		game.Gesture("CardPackLogic.GetCardBtn");
 
@@ -115,7 +115,7 @@ public class ShopTests
 	[Fact]
 	public void PackDetailsOpenAndCloseAndLeavingClearsTheTutorialStep()
 	{
-		using GameFixture game = Open(BeforeCardPack, 1);
+		using GameFixture game = Open(BeforeCardPack, (int)eIngameScene.CARDPACK_SHOP);
 		Assert.Equal("Card Pack Buy", GameFixture.TextOf("titleText"));
 		game.Gesture("CardPackShopPackInfo.PackDetailBtn");
 		Assert.StartsWith("5 cards a pack", GameFixture.TextOf("PackDetail"));
@@ -124,7 +124,7 @@ public class ShopTests
 
 		Assert.Equal(0, User.GetTutoCardPackClear());
 		game.Gesture("CardPackLogic.BtnExit");
-		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal((int)eIngameScene.MAIN_HOME, Application.loadedLevel);
 		Assert.Equal(1, User.GetTutoCardPackClear());
 		Assert.Equal(1, PlayerPrefs.GetInt("TutoCardPackClear"));
 	}
@@ -132,7 +132,7 @@ public class ShopTests
 	[Fact]
 	public void HeroesWithPricesAndDetailsThenLeavingClearsTheTutorialStep()
 	{
-		using GameFixture game = Open(BeforeHeroShop, 3);
+		using GameFixture game = Open(BeforeHeroShop, (int)eIngameScene.HERO_SHOP);
 		int owned = User.heroList.Single().GetComponent<CardInfo>().CardIdx;
 		foreach (GameObject hero in Cards.allHeroCardList)
 		{
@@ -155,18 +155,18 @@ public class ShopTests
 
 		Assert.Equal(0, User.GetTutoHeroSelectClear());
 		game.Gesture("HeroShopLogic.BtnExit");
-		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal((int)eIngameScene.MAIN_HOME, Application.loadedLevel);
 		Assert.Equal(1, PlayerPrefs.GetInt("TutoHeroSelectClear"));
 	}
 
 	[Fact]
 	public void FirstHeroIsFreeThenBuyingWithGPOrCPAndNotEnoughMoney()
 	{
-		using GameFixture game = Open(BeforeHeroShop, 3);
+		using GameFixture game = Open(BeforeHeroShop, (int)eIngameScene.HERO_SHOP);
 		game.Gesture("HeroShopLogic.HeroBuyBtn " + User.heroList.Single().GetComponent<CardInfo>().CardIdx + " false");
 		Assert.True(game.StepUntil(() => !Shown("waitingServer")));		// already owned: refused, the shop goes on
 		game.Gesture("HeroShopLogic.HeroBuyBtn 50902001 false");
-		Assert.True(game.StepUntil(() => Application.loadedLevel == 2));   // the tutorial's hero: back to the main title
+		Assert.True(game.StepUntil(() => Application.loadedLevel == (int)eIngameScene.MAIN_HOME));   // the tutorial's hero: back to the main title
 		Assert.Equal(1, User.GetTutoHeroSelectClear());
 		Assert.Equal(2000, User.GetGP());
 		Assert.Equal(300, User.GetCP());
@@ -182,8 +182,8 @@ public class ShopTests
 		Assert.Equal("Not enough CP.", GameFixture.TextOf("errNotice"));
 		Assert.False(Shown("waitingServer"));
 
-		game.Server.SetMoney(User.userIdx, 60000, 900, 0);
-		Assert.True(game.StepUntil(() => User.GetCP() == 900 && User.GetGP() == 60000));
+		game.Server.SetMoney(User.userIdx, Define.HERO_CARD_GP_BUY_PRICE, Define.HERO_CARD_CP_BUY_PRICE, 0);
+		Assert.True(game.StepUntil(() => User.GetCP() == Define.HERO_CARD_CP_BUY_PRICE && User.GetGP() == Define.HERO_CARD_GP_BUY_PRICE));
 		game.Gesture("HeroShopLogic.HeroBuyBtn 50903001 false");
 		Assert.True(game.StepUntil(() => GameFixture.TextOf("Hero50903001 heroGetText") == "Owned"));
 		Assert.Equal("0", GameFixture.TextOf("gpText"));
